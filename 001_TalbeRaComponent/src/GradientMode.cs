@@ -1,0 +1,11 @@
+namespace TalbeRa.Component
+{
+    public enum GradientMode
+    {
+        Vertical,
+        VerticalCenter,
+        Horizontal,
+        HorizontalCenter,
+        Diagonal
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+namespace TalbeRa.Component
+{
+
+    /// <summary>
+    /// Carries the raw response text from the registration web service to RegistrationExecuted
+    /// handlers; it may be null.
+    /// </summary>
+    public class StatusCodeEventArgs : EventArgs
+    {
+        private string _StatusCode;
+
+        public string StatusCode
+        {
+            get { return _StatusCode; }
+        }
+
+        public StatusCodeEventArgs(string statusCode)
+        {
+            _StatusCode = statusCode;
+        }
+    }
+}
