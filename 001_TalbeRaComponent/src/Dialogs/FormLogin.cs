@@ -386,13 +386,13 @@ namespace TalbeRa.Component.Dialogs
                     this._LParams.MainForm.Show();
                     break;
                 case "406":
-                    MsgBox.Show("User not active", _LParams.Title, MsgBox.Buttons.Ok, "Error", this._MsgboxStyle);
+                    MsgBox.Show("User not active", _LParams.Title, MsgBox.Buttons.OK, "Error", this._MsgboxStyle);
                     break;
                 case "":
-                    MsgBox.Show("Problems contacting the server, try again later.", _LParams.Title, MsgBox.Buttons.Ok, "Info", "Icon", this._MsgboxStyle);
+                    MsgBox.Show("Problems contacting the server, try again later.", _LParams.Title, MsgBox.Buttons.OK, "Info", "Icon", this._MsgboxStyle);
                     break;
                 default:
-                    MsgBox.Show("Invalid username or password", _LParams.Title, MsgBox.Buttons.Ok, "Error", this._MsgboxStyle);
+                    MsgBox.Show("Invalid username or password", _LParams.Title, MsgBox.Buttons.OK, "Error", this._MsgboxStyle);
                     break;
             }
 

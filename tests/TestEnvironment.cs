@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The tests share process-wide state (the user's data folder, the web proxy, Windows Forms), so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace UltraTorrent.Tests
+{
+    /// <summary>
+    /// Points the user's application-data folder at a temporary folder of this run, before anything reads it.
+    /// </summary>
+    internal static class TestEnvironment
+    {
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "ut-tests-" + Guid.NewGuid().ToString("N"));
+
+        static TestEnvironment()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+        }
+
+        /// <summary>Runs the static constructor; every test that touches the data folder calls it first.</summary>
+        public static void Prepare()
+        {
+        }
+
+        /// <summary>A free port on 127.0.0.1.</summary>
+        public static int FreePort()
+        {
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
