@@ -9,6 +9,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Search provider for BitSnoop. Each page is an ordered list of results; one list item becomes
     /// one TorrentInfo. Pages are numbered from 1 and advance by one.

@@ -8,6 +8,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+	using Exception = System.Exception;
 	public class BtjunkieTorrentSearchProvider : TorrentSearchProvider
 	{
 		#region Constants

@@ -5,6 +5,7 @@ using System.Drawing;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Search provider for a second index site. Each row of the 'torr_table' table is turned into a
     /// TorrentInfo.

@@ -7,6 +7,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Scrapes TorrentDownloads pages, where each result is a "ul" and its fields are "li" items
   /// inside the second "torrentlist" div.

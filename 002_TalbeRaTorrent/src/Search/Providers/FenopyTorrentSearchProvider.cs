@@ -7,6 +7,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Scrapes Fenopy pages, which are addressed by result offset rather than page number, so the
   /// page step is the page size of 50.

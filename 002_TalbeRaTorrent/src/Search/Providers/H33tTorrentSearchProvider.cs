@@ -8,6 +8,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Scrapes H33T result pages; rows come from the fifth table with class "lista", and the first
   /// row of that table is a header.

@@ -6,6 +6,7 @@ using System.Net;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Search provider that reads result pages from one torrent index site. It turns each table row
     /// into a TorrentInfo and stops paging once a page comes back short or NumMax results are

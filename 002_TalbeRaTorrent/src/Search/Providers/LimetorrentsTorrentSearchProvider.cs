@@ -10,6 +10,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Search provider for LimeTorrents. Results sit in a single table, sorted by seeds in the URL.
     /// Pages are numbered from 1 and advance by one.

@@ -9,6 +9,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Scrapes RarBG result pages from the single table with class "lista2", skipping rows whose
   /// cells are headers.

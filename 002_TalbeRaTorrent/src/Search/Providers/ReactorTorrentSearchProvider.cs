@@ -9,6 +9,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Search provider for TorrentReactor. The URL pages by a skip offset, starting at 0 and rising
     /// by 35 per page. Search terms need at least two characters.
@@ -215,7 +216,7 @@ namespace TalbeRa.Torrent.Search.Providers
         }
 
         /// <summary>
-        /// Turns a "MM/DD/YY" cell into a date string. The year is replaced by the current year.
+        /// Turns a "MM/DD/YY" cell into a date string.
         /// Text without a slash, or text that does not parse, gives today.
         /// </summary>
         protected override string ConvertDate(String strDate)
@@ -233,10 +234,10 @@ namespace TalbeRa.Torrent.Search.Providers
                 if (strDate.Contains("/"))
                 {
                     date = @"{0}{1}/{2}{3}/{4}";
-                    // Characters are picked by position to build "DD/MM/<current year>" for the
-                    // it-IT culture. For "11/30/12" this gives "30/11/" followed by the current
-                    // year. Anything shorter than five characters throws and falls back to today.
-                    date = String.Format(date, strDate[3], strDate[4], strDate[0], strDate[1], DateTime.Now.Year);
+                    // Characters are picked by position to build "DD/MM/YY" for the it-IT culture:
+                    // "11/30/12" gives "30/11/12". Anything shorter than six characters throws and
+                    // falls back to today.
+                    date = String.Format(date, strDate[3], strDate[4], strDate[0], strDate[1], strDate.Substring(6));
                     if (!DateTime.TryParse(date, format, System.Globalization.DateTimeStyles.AssumeLocal, out data))
                         data = DateTime.Now;
                 }

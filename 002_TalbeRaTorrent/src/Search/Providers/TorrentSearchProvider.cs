@@ -11,6 +11,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+	using Exception = System.Exception;
 	/// <summary>
 	/// Provider di risultati per la ricerca di torrent
 	/// </summary>

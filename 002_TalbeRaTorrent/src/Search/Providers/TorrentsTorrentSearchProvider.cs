@@ -8,6 +8,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+  using Exception = System.Exception;
   /// <summary>
   /// Scrapes Torrents.net pages, where results are li items in the "table-list newly" list and the
   /// fields are their div and span children.

@@ -9,6 +9,7 @@ using HtmlAgilityPack;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Search provider for 1337x. Results are in the second "torrents" table. Pages are numbered
     /// from 0 and advance by one.

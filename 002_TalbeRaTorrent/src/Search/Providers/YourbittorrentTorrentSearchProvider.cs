@@ -5,6 +5,7 @@ using System.Drawing;
 
 namespace TalbeRa.Torrent.Search.Providers
 {
+    using Exception = System.Exception;
     /// <summary>
     /// Provider YourBitTorrent.
     /// </summary>
