@@ -26,7 +26,7 @@ namespace TalbeRa.Component {
 		public static IList<Location> InstalledLocations {
 			get {
 				List<Location> locs = new List<Location>();
-				CultureInfo[] installedCultures = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures);
+				CultureInfo[] installedCultures = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures | CultureTypes.SpecificCultures);
 				foreach (CultureInfo ci in installedCultures) {
 					// Cultures that RegionInfo rejects, such as neutral ones, are skipped
 					// silently.
