@@ -467,7 +467,7 @@ namespace UltraTorrent.DownloadControls
             this.downSizeColumn.AllowFilterMenu = false;
             lightGridColumnBinding9.DisplayMember = "DownloadedSizeFormatted";
             lightGridColumnBinding9.Parent = this.lgFiles;
-            lightGridColumnBinding9.ValueMember = "DownloadedsSize";
+            lightGridColumnBinding9.ValueMember = "DownloadedSize";
             this.downSizeColumn.ColumnBinding = lightGridColumnBinding9;
             this.downSizeColumn.Filter = "";
             this.downSizeColumn.FxTextAlignment = System.Drawing.ContentAlignment.MiddleCenter;

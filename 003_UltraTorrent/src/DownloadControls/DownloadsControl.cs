@@ -1492,7 +1492,7 @@ namespace UltraTorrent.DownloadControls
         void _ClientEngine_CriticalException(object sender, CriticalExceptionEventArgs e)
         {
             // Engine failures are reported through GenericApplicationException.SendToWebService.
-            GenericApplicationException ex = new GenericApplicationException(ApplicationProgram.ExceptionUrl, "UltraTorrent", ApplicationProgram.AppId, e.Exception);
+            GenericApplicationException ex = new GenericApplicationException(Program.ExceptionUrl, "UltraTorrent", Program.AppId, e.Exception);
             ex.SendToWebService();
         }
 
