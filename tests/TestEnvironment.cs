@@ -8,7 +8,7 @@ using Xunit;
 namespace UltraTorrent.Tests
 {
     /// <summary>
-    /// Points the user's application-data folder at a temporary folder of this run, before anything reads it.
+    /// Points the user's application-data folder at a temporary folder of this run.
     /// </summary>
     internal static class TestEnvironment
     {
@@ -17,12 +17,12 @@ namespace UltraTorrent.Tests
         static TestEnvironment()
         {
             Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
         }
 
-        /// <summary>Runs the static constructor; every test that touches the data folder calls it first.</summary>
+        /// <summary>Every test that touches the data folder calls it first.</summary>
         public static void Prepare()
         {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
         }
 
         /// <summary>A free port on 127.0.0.1.</summary>
