@@ -12,50 +12,66 @@ using UltraTorrent.SettingsControls;
 namespace UltraTorrent.Tests
 {
     /// <summary>
-    /// The real main window on its own UI thread, with its settings and data in a temporary
-    /// folder. Open message boxes are recorded and closed by a timer, so they never block.
+    /// The real main window, with its settings and data in a temporary folder. Every window of
+    /// the tests runs on one UI thread that lives as long as the tests, with a synchronization
+    /// context that posts to it: under Mono, WindowsFormsSynchronizationContext posts to the
+    /// first UI thread of the process, which may be another test's, so background workers would
+    /// never complete. Open message boxes are recorded and closed by a timer, so they never block.
     /// </summary>
     internal sealed class UltraTorrentApp : IDisposable
     {
         private static readonly List<Exception> _UiErrors = new List<Exception>();
-        private readonly Thread _Thread;
-        private readonly List<string> _Messages = new List<string>();
+        private static readonly List<string> _Messages = new List<string>();
+        private static readonly Control _Ui = StartUiThread();
+        private readonly ManualResetEvent _Closed = new ManualResetEvent(false);
 
-        static UltraTorrentApp()
+        private static Control StartUiThread()
         {
             Application.ThreadException += (s, e) => { lock (_UiErrors) _UiErrors.Add(e.Exception); };
+            Control ui = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                ui = new Control();
+                ui.CreateControl();
+                SynchronizationContext.SetSynchronizationContext(new UiContext(ui));
+                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+                closer.Tick += delegate { CloseMessageBoxes(); };
+                closer.Start();
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            return ui;
         }
 
         /// <summary>
-        /// Points HOME and XDG_CONFIG_HOME (the application-data folder) at a new temporary
+        /// Points the application-data folder (XDG_CONFIG_HOME) at a new folder in the run's
         /// folder and reads the settings from there, as a first start does.
         /// </summary>
         public static string NewHome()
         {
-            string home = Path.Combine(Path.GetTempPath(), "ut-" + Guid.NewGuid().ToString("N"));
+            string home = Path.Combine(TestEnvironment.Folder, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
-            Environment.SetEnvironmentVariable("HOME", home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
             Program.Initialize();
             return home;
         }
 
         public UltraTorrentApp(params string[] args)
         {
+            lock (_Messages) _Messages.Clear();
             ManualResetEvent shown = new ManualResetEvent(false);
-            _Thread = new Thread(() =>
+            Do(() =>
             {
                 Form = new GUITorrent(args);
                 Form.Shown += delegate { shown.Set(); };
-                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
-                closer.Tick += delegate { CloseMessageBoxes(); };
-                closer.Start();
-                Application.Run(Form);
-                closer.Dispose();
+                Form.Disposed += delegate { _Closed.Set(); };
+                Form.Show();
             });
-            _Thread.SetApartmentState(ApartmentState.STA);
-            _Thread.IsBackground = true;
-            _Thread.Start();
             if (!shown.WaitOne(30000))
                 throw new TimeoutException("The main window did not open");
         }
@@ -73,17 +89,11 @@ namespace UltraTorrent.Tests
         }
 
         /// <summary>
-        /// Runs on the UI thread as an event handler does: Invoke would run it with the calling
-        /// thread's (empty) synchronization context, and background workers started from it
-        /// would then complete on pool threads.
+        /// Runs on the UI thread, as an event handler does.
         /// </summary>
         public T Get<T>(Func<T> func)
         {
-            return (T)Form.Invoke((Func<T>)delegate
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                return func();
-            });
+            return (T)_Ui.Invoke(func);
         }
 
         public void Do(Action action)
@@ -175,11 +185,12 @@ namespace UltraTorrent.Tests
             return torrentPath;
         }
 
-        private void CloseMessageBoxes()
+        private static void CloseMessageBoxes()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
             {
-                if (form.Name == "MsgBox")
+                // Only this thread's: other tests' dialogs run on their own UI thread.
+                if (form.Name == "MsgBox" && !form.InvokeRequired)
                 {
                     lock (_Messages) _Messages.Add(Texts(form));
                     form.Close();
@@ -197,15 +208,42 @@ namespace UltraTorrent.Tests
         /// </summary>
         public void Dispose()
         {
-            if (Form.IsHandleCreated)
-                Form.BeginInvoke((MethodInvoker)Form.Close);
-            _Thread.Join(20000);
+            _Ui.BeginInvoke((MethodInvoker)Form.Close);
+            _Closed.WaitOne(20000);
             lock (_UiErrors)
             {
                 Exception[] errors = _UiErrors.ToArray();
                 _UiErrors.Clear();
                 if (errors.Length > 0)
                     throw new AggregateException("Errors on the UI thread", errors);
+            }
+        }
+
+        /// <summary>
+        /// Runs what is posted on the tests' UI thread.
+        /// </summary>
+        private sealed class UiContext : SynchronizationContext
+        {
+            private readonly Control _Control;
+
+            public UiContext(Control control)
+            {
+                _Control = control;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _Control.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                _Control.Invoke(d, state);
+            }
+
+            public override SynchronizationContext CreateCopy()
+            {
+                return this;
             }
         }
     }
