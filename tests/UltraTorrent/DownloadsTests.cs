@@ -153,17 +153,17 @@ namespace UltraTorrent.Tests
             Program.AppSettings.MaxActiveDownloads = 1;
             using (UltraTorrentApp app = new UltraTorrentApp())
             {
-                foreach (string name in new[] { "a.bin", "b.bin", "c.bin" })
+                foreach (string name in new[] { "a.bin", "b.bin" })
                 {
                     string path = Remote(name);
                     app.Do(() => app.Form.DownloadControl.AddDownloadExternal(path));
                     app.WaitUntil(() => app.Rows().Any(r => r[0] == name), name);
                 }
-                app.WaitUntil(() => State(app, "b.bin") == "Downloading" && State(app, "c.bin") == "Stopped", "c.bin queued");
+                app.WaitUntil(() => State(app, "a.bin") == "Downloading" && State(app, "b.bin") == "Stopped", "b.bin queued");
 
                 app.Select("a.bin");
                 app.ClickMenu("stopToolStripMenuItem");
-                app.WaitUntil(() => State(app, "a.bin") == "Stopped" && State(app, "c.bin") == "Downloading", "c.bin started from the queue");
+                app.WaitUntil(() => State(app, "a.bin") == "Stopped" && State(app, "b.bin") == "Downloading", "b.bin started from the queue");
             }
         }
 

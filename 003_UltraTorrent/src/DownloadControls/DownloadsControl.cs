@@ -872,8 +872,8 @@ namespace UltraTorrent.DownloadControls
 
                 // Counts Downloading and Hashing torrents, including the one being asked about if
                 // it is already in one of those states. The answer stays true while the count is
-                // at or below MaxActiveDownloads.
-                return (downloadersCount <= Program.AppSettings.MaxActiveDownloads);
+                // below MaxActiveDownloads, so a free slot is left for one more.
+                return (downloadersCount < Program.AppSettings.MaxActiveDownloads);
             }
 
             return true;
