@@ -356,13 +356,17 @@ namespace UltraTorrent
         #region Public methods
 
         /// <summary>
-        /// Shows the speeds in the title; called from the refresh timer's thread.
+        /// Shows the speeds in the title and the tray icon's text; called from the refresh timer's thread.
         /// </summary>
         public void SetTextForm(string text)
         {
             if (IsHandleCreated)
             {
-                BeginInvoke((MethodInvoker)delegate { Text = text; });
+                BeginInvoke((MethodInvoker)delegate
+                {
+                    Text = text;
+                    notifyIcon.Text = DownloadControl.DownloadsInfos;
+                });
             }
         }
 
