@@ -237,7 +237,7 @@ namespace TalbeRa.Component.Dialogs
             this.txtUsername.Focus();
             this.txtUsername.SelectionStart = this.txtUsername.TextLength;
 
-            if ((txtPassword.Text != "") && (txtPassword.Text != ""))
+            if ((txtUsername.Text != "") && (txtPassword.Text != ""))
             {
                 this.ckbRemember.Checked = true;
             }
@@ -373,8 +373,7 @@ namespace TalbeRa.Component.Dialogs
                         AppSettingsHelper.SaveKey("username", this.txtUsername.Text);
                         AppSettingsHelper.SaveKey("password", this.txtPassword.Text);
 
-                        if (ckbAutologin.Checked)
-                            AppSettingsHelper.SaveKey("autologin", "true");
+                        AppSettingsHelper.SaveKey("autologin", ckbAutologin.Checked ? "true" : "false");
                     }
                     else
                     {

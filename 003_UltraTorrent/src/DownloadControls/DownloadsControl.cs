@@ -1522,10 +1522,11 @@ namespace UltraTorrent.DownloadControls
 
                 string text = infos.ToString();
 
-                // The text is capped at 64 characters, so longer content is cut mid-line.
-                if (infos.Length > 64)
+                // The text is capped at 63 characters, the tray icon's limit, so longer content is
+                // cut mid-line.
+                if (infos.Length > 63)
                 {
-                    text = text.Substring(0, 64);
+                    text = text.Substring(0, 63);
                 }
 
                 return text;

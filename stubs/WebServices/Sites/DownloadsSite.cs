@@ -49,8 +49,8 @@ namespace WebServices
 			for (int i = 0; i < page.Count; i++)
 			{
 				CatalogueEntry e = page[i];
-				html.AppendFormat("<ul{0}><li>{1}</li><li><a href=\"http://{2}/torrent/{3}/{4}\">{5}</a></li><li>{6}</li><li>{7}</li><li>{8}</li><li>{9}%</li></ul>",
-					i % 2 == 1 ? " class=\"even\"" : "", Encode(e.Category), Host, e.Id, Slug(e.Name), Encode(e.Name), Size(e.Size), e.Seeds, e.Leechs,
+				html.AppendFormat("<ul{0}><li>{1}</li><li><a href=\"/torrent/{2}/{3}\">{4}</a></li><li>{5}</li><li>{6}</li><li>{7}</li><li>{8}%</li></ul>",
+					i % 2 == 1 ? " class=\"even\"" : "", Encode(e.Category), e.Id, Slug(e.Name), Encode(e.Name), Size(e.Size), e.Seeds, e.Leechs,
 					e.Seeds * 100 / Math.Max(1, e.Seeds + e.Leechs));
 			}
 			return Html(html.Append("</div></body></html>").ToString(), out contentType);

@@ -104,8 +104,8 @@ namespace TalbeRa.Torrent.Search.Providers
                 if (columns[1].SelectSingleNode("a[1]") != null && columns[1].SelectSingleNode("a[1]").Attributes["href"] != null)
                 {
                   // The detail path becomes the download path by swapping "/torrent/" for
-                  // "/download/"; the value stays relative, with no base address prepended.
-                  torrent.Link = columns[1].SelectSingleNode("a[1]").Attributes["href"].Value.Replace("/torrent/", "/download/");
+                  // "/download/"; the href is relative to the site, so BaseUrl is prefixed.
+                  torrent.Link = BaseUrl + columns[1].SelectSingleNode("a[1]").Attributes["href"].Value.Replace("/torrent/", "/download/");
                 }
 
                 _InternalErrorPointer = "setting torrent.Description";
