@@ -146,24 +146,30 @@ namespace UltraTorrent.Tests
             }
         }
 
-        [Fact]
-        public void QueueHoldsATorrentBackUntilASlotFrees()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void QueueHoldsATorrentBackUntilASlotFrees(bool complete)
         {
+            // One download slot and one seeding slot.
             Program.AppSettings.MaxActiveTorrents = 2;
             Program.AppSettings.MaxActiveDownloads = 1;
+            string running = complete ? "Seeding" : "Downloading";
             using (UltraTorrentApp app = new UltraTorrentApp())
             {
                 foreach (string name in new[] { "a.bin", "b.bin" })
                 {
-                    string path = Remote(name);
+                    string path = complete ? Local(name, name) : Remote(name);
                     app.Do(() => app.Form.DownloadControl.AddDownloadExternal(path));
                     app.WaitUntil(() => app.Rows().Any(r => r[0] == name), name);
                 }
-                app.WaitUntil(() => State(app, "a.bin") == "Downloading" && State(app, "b.bin") == "Stopped", "b.bin queued");
+                // A complete torrent is held back only once it has been checked and reached Seeding.
+                app.WaitUntil(() => State(app, "a.bin") == running && app.Grid.Rows.Cast<LightGridRow>().Select(r => ((DownloadControls.TorrentListItem)r.DataItem).TorrentManager)
+                    .Any(m => m.Torrent.Name == "b.bin" && m.State == TorrentState.Stopped && m.Progress == (complete ? 100 : 0)), "b.bin queued");
 
                 app.Select("a.bin");
                 app.ClickMenu("stopToolStripMenuItem");
-                app.WaitUntil(() => State(app, "a.bin") == "Stopped" && State(app, "b.bin") == "Downloading", "b.bin started from the queue");
+                app.WaitUntil(() => State(app, "a.bin") == "Stopped" && State(app, "b.bin") == running, "b.bin started from the queue");
             }
         }
 

@@ -1829,8 +1829,8 @@ namespace UltraTorrent.DownloadControls
         {
             switch (e.NewState)
             {
-                // A stopped or paused torrent frees a download slot, so the next queued download
-                // is started. The queue returns null when it is empty.
+                // A stopped or paused torrent frees a download or seeding slot, so the next queued
+                // download or seeder is started. The queues return null when they are empty.
                 case TorrentState.Stopped:
                 case TorrentState.Paused:
                     #region Stopped
@@ -1838,6 +1838,15 @@ namespace UltraTorrent.DownloadControls
                     if (EnsureDownloadTorrent())
                     {
                         TorrentManager manager = _DownloadQueue.Dequeue();
+                        if (manager != null)
+                        {
+                            manager.Start();
+                        }
+                    }
+
+                    if (EnsureSeedingTorrent(0))
+                    {
+                        TorrentManager manager = _SeedingQueue.Dequeue();
                         if (manager != null)
                         {
                             manager.Start();
