@@ -25,6 +25,23 @@ namespace UltraTorrent.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
         }
 
+        /// <summary>
+        /// The open forms of every UI thread: another test's UI thread may open or close one while the list is copied.
+        /// </summary>
+        public static System.Windows.Forms.Form[] OpenForms()
+        {
+            while (true)
+            {
+                try
+                {
+                    return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms));
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
         /// <summary>A free port on 127.0.0.1.</summary>
         public static int FreePort()
         {

@@ -91,7 +91,11 @@ namespace WebServices
 				{
 					return;
 				}
-				ThreadPool.QueueUserWorkItem(state => Serve((TcpClient) state), client);
+				// A thread of its own for each connection: the callers' workers may fill the thread pool
+				// while they wait for these answers.
+				var serve = new Thread(() => Serve(client));
+				serve.IsBackground = true;
+				serve.Start();
 			}
 		}
 

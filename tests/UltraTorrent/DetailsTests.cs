@@ -71,7 +71,7 @@ namespace UltraTorrent.Tests
             string path = UltraTorrentApp.MakeTorrent(_Home, Path.Combine(_Home, files.Length + ".torrent"), files);
             app.Do(() => app.Form.DownloadControl.AddDownloadExternal(path));
             FormTorrent form = null;
-            app.WaitUntil(() => (form = Application.OpenForms.OfType<FormTorrent>().FirstOrDefault(f => UltraTorrentApp.Field<Button>(f, "btnAdd").Enabled)) != null, "the loaded preview");
+            app.WaitUntil(() => (form = TestEnvironment.OpenForms().OfType<FormTorrent>().FirstOrDefault(f => UltraTorrentApp.Field<Button>(f, "btnAdd").Enabled)) != null, "the loaded preview");
             return form;
         }
 

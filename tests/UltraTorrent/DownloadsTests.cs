@@ -191,5 +191,25 @@ namespace UltraTorrent.Tests
                 Assert.True(File.Exists(other));
             }
         }
+
+        [Fact]
+        public void DeleteAllCompletedMovesTheirDataToTheDownloadedFolder()
+        {
+            string album = Local("album", "album/one.mp3", "album/two.mp3");
+            string single = Local("song.mp3", "song.mp3");
+            string remote = Remote("c.bin");
+            using (UltraTorrentApp app = new UltraTorrentApp(album, single, remote))
+            {
+                app.WaitUntil(() => app.Rows().Length == 3 && State(app, "album") == "Seeding" && State(app, "song.mp3") == "Seeding", "two seeding");
+
+                app.Select("c.bin");
+                app.ClickMenu("deleteAllCompletedToolStripMenuItem");
+                string downloaded = Program.AppSettings.DownloadedFolder;
+                app.WaitUntil(() => File.Exists(Path.Combine(downloaded, "album", "two.mp3")) && File.Exists(Path.Combine(downloaded, "song.mp3")), "the data moved");
+                app.WaitUntil(() => !Directory.Exists(Path.Combine(Program.AppSettings.DownloadsFolder, "album")), "the old folder deleted");
+                Assert.False(File.Exists(Path.Combine(Program.AppSettings.DownloadsFolder, "song.mp3")));
+                Assert.Equal("c.bin", app.Rows().Single()[0]);
+            }
+        }
     }
 }

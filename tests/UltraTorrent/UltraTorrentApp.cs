@@ -187,7 +187,7 @@ namespace UltraTorrent.Tests
 
         private static void CloseMessageBoxes()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+            foreach (Form form in TestEnvironment.OpenForms())
             {
                 // Only this thread's: other tests' dialogs run on their own UI thread.
                 if (form.Name == "MsgBox" && !form.InvokeRequired)

@@ -116,7 +116,7 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
 
         private void Answer()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+            foreach (Form form in TestEnvironment.OpenForms().Where(f => f.Visible && f.Modal))
             {
                 FieldInfo monoText = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (monoText == null && form.Name != "MsgBox")

@@ -55,7 +55,7 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
                     using (MessageAnswerer answerer = new MessageAnswerer(DialogResult.OK))
                     {
                         DialogsHost.Find<Button>(login, "btnRegister").PerformClick();
-                        FormRegistration registration = Application.OpenForms.OfType<FormRegistration>().Single();
+                        FormRegistration registration = TestEnvironment.OpenForms().OfType<FormRegistration>().Single();
                         Assert.False(login.Visible);
                         DialogsHost.Find<TextBox>(registration, "txtUsername").Text = user;
                         DialogsHost.Find<TextBox>(registration, "txtPassword").Text = "secret1";
