@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.InteropServices;
 using Xunit;
 
 // The tests share process-wide state (the user's data folder, the web proxy, Windows Forms), so they run one at a time.
@@ -40,6 +43,24 @@ namespace UltraTorrent.Tests
                 {
                 }
             }
+        }
+
+        /// <summary>
+        /// Writes into the folder an empty program, version 1.0.0.0, carrying the Guid: run with AppDomain.ExecuteAssembly, it
+        /// becomes the entry assembly whose Guid and version AppManager and the providers' error report read. Returns its path.
+        /// </summary>
+        public static string WriteHostProgram(string folder, string name, string guid)
+        {
+            AssemblyBuilder program = AppDomain.CurrentDomain.DefineDynamicAssembly(
+                new AssemblyName(name) { Version = new Version(1, 0, 0, 0) }, AssemblyBuilderAccess.Save, folder);
+            program.SetCustomAttribute(new CustomAttributeBuilder(typeof(GuidAttribute).GetConstructor(new[] { typeof(string) }), new object[] { guid }));
+            TypeBuilder type = program.DefineDynamicModule(name, name + ".exe").DefineType(name, TypeAttributes.Public);
+            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+            main.GetILGenerator().Emit(OpCodes.Ret);
+            type.CreateType();
+            program.SetEntryPoint(main);
+            program.Save(name + ".exe");
+            return Path.Combine(folder, name + ".exe");
         }
 
         /// <summary>A free port on 127.0.0.1.</summary>

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
-using System.Reflection.Emit;
-using System.Runtime.InteropServices;
 using System.Threading;
 using TalbeRa.Torrent;
 using TalbeRa.Torrent.Search;
@@ -32,17 +29,10 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port + "/");
 
             Directory.CreateDirectory(_Folder);
-            AssemblyBuilder program = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("SearchProgram"), AssemblyBuilderAccess.Save, _Folder);
-            program.SetCustomAttribute(new CustomAttributeBuilder(typeof(GuidAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "5d6c2a8e-3b1f-4a97-9e0d-7c4b1a2f8e63" }));
-            TypeBuilder type = program.DefineDynamicModule("SearchProgram", "SearchProgram.exe").DefineType("SearchProgram");
-            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), new[] { typeof(string[]) });
-            main.GetILGenerator().Emit(OpCodes.Ret);
-            type.CreateType();
-            program.SetEntryPoint(main);
-            program.Save("SearchProgram.exe");
+            string program = TestEnvironment.WriteHostProgram(_Folder, "SearchProgram", "5d6c2a8e-3b1f-4a97-9e0d-7c4b1a2f8e63");
 
             _Domain = AppDomain.CreateDomain("SearchProgram", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-            _Domain.ExecuteAssembly(Path.Combine(_Folder, "SearchProgram.exe"));
+            _Domain.ExecuteAssembly(program);
             Host = (SearchHost) _Domain.CreateInstanceAndUnwrap(typeof(SearchHost).Assembly.FullName, typeof(SearchHost).FullName);
         }
 

@@ -25,23 +25,17 @@ namespace TalbeRa.Exception
         }
 
         /// <summary>
-        /// Posts the report; a failure to deliver it is ignored, so it never throws.
+        /// Posts the report; a failure to deliver it is ignored (Call never throws), so it never throws.
         /// </summary>
         public void SendToWebService()
         {
-            try
-            {
-                HttpRequestCaller caller = new HttpRequestCaller(_ServiceUrl);
-                caller.Method = HttpRequestMethod.HttpPost;
-                caller.Parameters.Add(new HttpRequestParameter("AppId", _AppId));
-                caller.Parameters.Add(new HttpRequestParameter("Version", _AppVersion));
-                caller.Parameters.Add(new HttpRequestParameter("Message", Message));
-                caller.Parameters.Add(new HttpRequestParameter("Exception", InnerException != null ? InnerException.ToString() : ""));
-                caller.Call();
-            }
-            catch (System.Exception)
-            {
-            }
+            HttpRequestCaller caller = new HttpRequestCaller(_ServiceUrl);
+            caller.Method = HttpRequestMethod.HttpPost;
+            caller.Parameters.Add(new HttpRequestParameter("AppId", _AppId));
+            caller.Parameters.Add(new HttpRequestParameter("Version", _AppVersion));
+            caller.Parameters.Add(new HttpRequestParameter("Message", Message));
+            caller.Parameters.Add(new HttpRequestParameter("Exception", InnerException != null ? InnerException.ToString() : ""));
+            caller.Call();
         }
     }
 }

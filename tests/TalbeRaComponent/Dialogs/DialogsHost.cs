@@ -4,9 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -32,15 +30,7 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
             if (Assembly.GetEntryAssembly() == null)
             {
                 string folder = Directory.CreateDirectory(Path.Combine(TestEnvironment.Folder, "host")).FullName;
-                AssemblyBuilder host = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("TestHost") { Version = new Version(1, 0, 0, 0) }, AssemblyBuilderAccess.Save, folder);
-                host.SetCustomAttribute(new CustomAttributeBuilder(typeof(GuidAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "6d2b6f1e-3c57-4d0a-9a0e-1f4b8c2d7e90" }));
-                TypeBuilder type = host.DefineDynamicModule("TestHost", "TestHost.exe").DefineType("Host", TypeAttributes.Public);
-                MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-                main.GetILGenerator().Emit(OpCodes.Ret);
-                type.CreateType();
-                host.SetEntryPoint(main);
-                host.Save("TestHost.exe");
-                AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(folder, "TestHost.exe"));
+                AppDomain.CurrentDomain.ExecuteAssembly(TestEnvironment.WriteHostProgram(folder, "TestHost", "6d2b6f1e-3c57-4d0a-9a0e-1f4b8c2d7e90"));
             }
 
             // The thread must not touch this class's fields while this constructor waits for it.
