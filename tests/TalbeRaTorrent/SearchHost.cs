@@ -58,6 +58,7 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
         public int Completes;
         public int Progress;
         public string[] Descriptions = new string[0];
+        public string[] Dates = new string[0];
         /// <summary>The .torrent behind the first result, through GetLinkSync when its link is not direct.</summary>
         public byte[] FirstTorrent;
     }
@@ -87,13 +88,15 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
             if (results != null && results.Count > 0)
             {
                 outcome.Descriptions = results.Select(t => t.Description).ToArray();
+                outcome.Dates = results.Select(t => t.Date).ToArray();
                 outcome.FirstTorrent = new WebClient().DownloadData(results[0].DirectLink ? results[0].Link : provider.GetLinkSync(results[0].Link));
             }
             return outcome;
         }
 
         /// <summary>
-        /// The first result's DirectLink, then the link GetLinkCompleted gives for it and its .torrent.
+        /// The first result's DirectLink, then the link GetLinkCompleted gives for it and its .torrent,
+        /// then the link it gives once more after StopSearch.
         /// </summary>
         public object[] GetLink(string name, string query)
         {
@@ -104,7 +107,11 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
             provider.GetLinkCompleted += (s, l) => link = l;
             WindowThread.Run(() => provider.StartSearch(query), () => results != null);
             WindowThread.Run(() => provider.GetLink(results[0].Link), () => link != null);
-            return new object[] { results[0].DirectLink, link, new WebClient().DownloadData(link) };
+            string first = link;
+            link = null;
+            provider.StopSearch();
+            WindowThread.Run(() => provider.GetLink(results[0].Link), () => link != null);
+            return new object[] { results[0].DirectLink, first, new WebClient().DownloadData(first), link };
         }
 
         private static TorrentSearchProvider Create(string name, int numMax)

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using HtmlAgilityPack;
 using TalbeRa.Torrent;
 using TalbeRa.Torrent.Search;
 using TalbeRa.Torrent.Search.Providers;
@@ -76,12 +78,14 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
             Assert.InRange(stopped.Descriptions.Length, 1, 10);
         }
 
-        [Fact]
-        public void AMalformedPageIsReportedAndEndsTheSearch()
+        [Theory]
+        [InlineData(typeof(MisdirectedBtmonProvider))]
+        [InlineData(typeof(ThrowingBtmonProvider))]
+        public void AMalformedPageIsReportedAndEndsTheSearch(Type provider)
         {
             int reports = Services.Reports.Count;
 
-            SearchOutcome outcome = _StandIn.Host.Search(typeof(MisdirectedBtmonProvider).AssemblyQualifiedName, "ubuntu", 0, false);
+            SearchOutcome outcome = _StandIn.Host.Search(provider.AssemblyQualifiedName, "ubuntu", 0, false);
 
             Assert.Equal(1, outcome.Completes);
             Assert.Empty(outcome.Descriptions);
@@ -98,6 +102,15 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
             Assert.False((bool) link[0]);
             Assert.EndsWith(".torrent", (string) link[1]);
             Assert.Equal(Catalogue.TorrentFile(Catalogue.Find("sintel").Single()), (byte[]) link[2]);
+            Assert.Equal(link[1], link[3]);
+        }
+
+        [Fact]
+        public void AnOlderTorrentKeepsTheDateItWasAdded()
+        {
+            CatalogueEntry old = Catalogue.Find("openarena").Single();
+
+            Assert.Equal(old.Added.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), _StandIn.Host.Search("Reactor", "openarena", 0, false).Dates.Single());
         }
 
         [Fact]
@@ -110,6 +123,17 @@ namespace UltraTorrent.Tests.TalbeRaTorrent
             Assert.Equal("Sintel 1 2", info.Description);
             Assert.Equal("N/A", info.NumFilesFormatted);
             Assert.False(info.IsWellFormed);
+        }
+    }
+
+    /// <summary>
+    /// The Btmon provider failing on its page as a parse that throws.
+    /// </summary>
+    public class ThrowingBtmonProvider : BtmonTorrentSearchProvider
+    {
+        protected override void GetTorrents(HtmlNode document)
+        {
+            throw new FormatException("Unexpected size text");
         }
     }
 

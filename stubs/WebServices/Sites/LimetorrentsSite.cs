@@ -9,8 +9,9 @@ using System.Text;
 namespace WebServices
 {
 	/// <summary>
-	/// /search/all/&lt;query&gt;/seeds/&lt;page from 1&gt;/ lists 20 torrents a page in its one table;
-	/// /download/&lt;name&gt;/&lt;id&gt;/ is the file.
+	/// /search/all/&lt;query&gt;/seeds/&lt;page from 1&gt;/ lists 20 torrents a page in its one table,
+	/// a name longer than 25 characters shortened to "..";
+	/// /download/&lt;name&gt;-&lt;id&gt;/ is the file.
 	/// </summary>
 	public class LimetorrentsSite : Site
 	{
@@ -35,7 +36,7 @@ namespace WebServices
 		{
 			contentType = null;
 			if (Segment(url, 0) == "download")
-				return Torrent(Segment(url, 2), out contentType);
+				return Torrent(Segment(url, 1).Substring(Segment(url, 1).LastIndexOf('-') + 1), out contentType);
 			if (Segment(url, 0) != "search")
 				return null;
 
@@ -49,8 +50,8 @@ namespace WebServices
 			{
 				string unit;
 				int age = SiteMarkup.Age(e.Added, false, out unit);
-				html.AppendFormat("<tr><td class=\"tdleft\"><div class=\"tt-name\"><a href=\"/download/{0}/{1}/\" class=\"csprite_dl14\"></a><a href=\"/{0}-torrent-{1}.html\">{2}</a></div></td>",
-					Slug(e.Name), e.Id, Encode(e.Name));
+				html.AppendFormat("<tr><td class=\"tdleft\"><div class=\"tt-name\"><a href=\"/download/{0}-{1}/\" class=\"csprite_dl14\"></a><a href=\"/{0}-torrent-{1}.html\">{2}</a></div></td>",
+					Slug(e.Name), e.Id, Encode(e.Name.Length > 25 ? e.Name.Substring(0, 23) + ".." : e.Name));
 				html.AppendFormat("<td class=\"tdnormal\">{0} - in <a href=\"/browse-torrents/{1}/\">{1}</a></td><td class=\"tdnormal\">{2}</td><td class=\"tdseed\">{3}</td><td class=\"tdleech\">{4}</td><td class=\"tdright\"></td></tr>",
 					unit == "day" && age == 1 ? "Yesterday" : unit == "month" && age == 1 ? "Last Month" : SiteMarkup.Count(age, unit, " ") + " ago",
 					Encode(e.Category), Size(e.Size), e.Seeds.ToString("N0", CultureInfo.InvariantCulture), e.Leechs.ToString("N0", CultureInfo.InvariantCulture));

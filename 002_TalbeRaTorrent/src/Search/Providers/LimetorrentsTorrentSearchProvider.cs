@@ -132,12 +132,13 @@ namespace TalbeRa.Torrent.Search.Providers
                                                 {
                                                     String val = cols[0].SelectSingleNode("div[@class='tt-name'][1]/a[1]").Attributes["href"].Value;
                                                     // Drops the first path segment, then the trailing
-                                                    // character, then the last segment. For
-                                                    // "/x/Some-Name-123/", this leaves "Some-Name"
+                                                    // character, then the last segment, or the id after
+                                                    // the last dash. For "/x/Some-Name-123/" and
+                                                    // "/x/Some-Name/123/", this leaves "Some-Name"
                                                     // before the dashes are turned into spaces.
                                                     val = val.Substring(val.IndexOf('/', 1) + 1);
                                                     val = val.Remove(val.Length - 1);
-                                                    val = val.Substring(0, val.LastIndexOf('/'));
+                                                    val = val.Substring(0, Math.Max(val.LastIndexOf('/'), val.LastIndexOf('-')));
                                                     // Dashes become spaces, and doubled spaces from "--"
                                                     // collapse into one.
                                                     torrent.Description = val.Replace('-', ' ').Replace("  ", " ");

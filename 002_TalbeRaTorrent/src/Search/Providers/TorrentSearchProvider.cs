@@ -309,6 +309,14 @@ namespace TalbeRa.Torrent.Search.Providers
 		/// <param name="e">Argomenti dell'evento.</param>
 		private void ParserRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			// A parse that threw is a parse error: it ends the search and is reported below.
+			if (e.Error != null)
+			{
+				Error = true;
+				ParseException = e.Error;
+				ParseErrorMessage = "Il provider " + Name + " ha generato un'eccezione durante il parsing.";
+			}
+
 			// The next page is fetched only if the result limit is not reached and no stop, error
 			// or cancel flag is set; the page number moves forward by PageIncrement. Any other
 			// outcome ends the search and raises Complete exactly once.
@@ -354,7 +362,7 @@ namespace TalbeRa.Torrent.Search.Providers
 			_Parser.Dispose();
 			_Parser = null;
 
-			HtmlDocument doc = e.Result as HtmlDocument;
+			HtmlDocument doc = e.Error == null ? e.Result as HtmlDocument : null;
 		}
 
 		/// <summary>
@@ -456,10 +464,12 @@ namespace TalbeRa.Torrent.Search.Providers
 			// Cancel is set before the requests are aborted, so the exception caused by the abort
 			// finds the flag already set and the chain does not go on to another page.
 			Cancel = true;
-			if (_HttpFirstPage != null)
-				_HttpFirstPage.Abort();
-			if (_HttpSecondPage != null)
-				_HttpSecondPage.Abort();
+			// The workers clear the fields when a request ends, so each is read once.
+			HttpWebRequest firstPage = _HttpFirstPage, secondPage = _HttpSecondPage;
+			if (firstPage != null)
+				firstPage.Abort();
+			if (secondPage != null)
+				secondPage.Abort();
 		}
 
 		/// <summary>
@@ -558,13 +568,15 @@ namespace TalbeRa.Torrent.Search.Providers
 				return 0;
 
 			// The dot is replaced with the current culture's decimal separator, so "1.5" parses as
-			// 1.5 under cultures that use a comma. A text with digit grouping such as "1,024.5"
-			// would still be misread, and a non-numeric number part throws a FormatException here.
-			double num = Double.Parse(split[0].Trim().Replace(".", sep));
+			// 1.5 under cultures that use a comma. A number part that does not parse, such as a
+			// placeholder, gives 0 like any other malformed size.
+			double num;
+			if (!Double.TryParse(split[0].Trim().Replace(".", sep), out num))
+				return 0;
 			string unit = split[1].Trim().ToLower();
 
-			// Units are 1024-based; for example "1.5 MB" gives 1.5 × 1048576 = 1572864 bytes. An
-			// unknown unit such as "tb" falls through and leaves the number unscaled.
+			// Units are 1024-based, with their binary names too; for example "1.5 MB" gives
+			// 1.5 × 1048576 = 1572864 bytes. An unknown unit falls through and leaves the number unscaled.
 			switch (unit)
 			{
 				case "byte":
@@ -572,13 +584,20 @@ namespace TalbeRa.Torrent.Search.Providers
 				case "b":
 					break;
                 case "kb":
+                case "kib":
                     num *= 1024;
                     break;
 				case "mb":
+				case "mib":
 					num *= Math.Pow(1024, 2);
 					break;
 				case "gb":
+				case "gib":
 					num *= Math.Pow(1024, 3);
+					break;
+				case "tb":
+				case "tib":
+					num *= Math.Pow(1024, 4);
 					break;
 			}
 
@@ -607,9 +626,8 @@ namespace TalbeRa.Torrent.Search.Providers
 		/// <returns>Ritorna se sono uguali.</returns>
 		public override bool Equals(object obj)
 		{
-			// Equality compares only Name, while GetHashCode uses the object's identity, so two
-			// equal providers can have different hash codes in a dictionary or hash set.
-			return _Name.Equals((obj as TorrentSearchProvider).Name);
+			// Equality compares only Name, and GetHashCode uses Name too; any other object differs.
+			return obj is TorrentSearchProvider && _Name.Equals(((TorrentSearchProvider) obj).Name);
 		}
 
 		/// <summary>
@@ -618,7 +636,7 @@ namespace TalbeRa.Torrent.Search.Providers
 		/// <returns>Ritorna l'HashCode dell'oggetto.</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return _Name.GetHashCode();
 		}
 
 		/// <summary>
@@ -637,6 +655,8 @@ namespace TalbeRa.Torrent.Search.Providers
 		/// <param name="link">Link da caricare.</param>
 		public void GetLink(string link)
 		{
+			// A lookup is not cancelled by a StopSearch that came before it.
+			Cancel = false;
 			_SecondPageWorker = new BackgroundWorker();
 			_SecondPageWorker.DoWork += secondPageWorkerDoWork;
 			_SecondPageWorker.RunWorkerCompleted += secondPageWorkerRunWorkerCompleted;
@@ -650,6 +670,7 @@ namespace TalbeRa.Torrent.Search.Providers
 		/// <returns>Ritorna il link del torrent.</returns>
 		public string GetLinkSync(string link)
 		{
+			Cancel = false;
 			HtmlDocument document = null;
 			HttpWebResponse response = null;
 			StreamReader reader = null;
@@ -681,8 +702,7 @@ namespace TalbeRa.Torrent.Search.Providers
 			catch (Exception ex)
 			{
 				System.Console.WriteLine(this.Name + ": " + ex.Message);
-				// Unlike the async path, this returns null rather than an empty string and does
-				// not set Error.
+				// Unlike the async path, this returns null rather than an empty string.
 				return null;
 			}
 			finally
@@ -707,9 +727,9 @@ namespace TalbeRa.Torrent.Search.Providers
 		{
 			if (GetLinkCompleted != null)
 			{
-				// Error is shared with the search chain, so an error from an earlier search also
-				// makes the link result empty here. Error is not reset before a link lookup.
-				if (!Error && !Cancel)
+				// A failed or cancelled lookup leaves no result; the search's Error flag is not
+				// involved.
+				if (e.Result != null && !Cancel)
 					GetLinkCompleted(this, e.Result.ToString());
 				else
 					GetLinkCompleted(this, "");
@@ -758,8 +778,6 @@ namespace TalbeRa.Torrent.Search.Providers
 			catch (Exception ex)
 			{
 				System.Console.WriteLine(this.Name + ": " + ex.Message);
-
-				Error = true;
 			}
 			finally
 			{

@@ -120,9 +120,9 @@ namespace TalbeRa.Torrent.Search.Providers
                     }
 
                     this._InternalErrorPointer = "checking rows number";
-                    // A page shorter than the expected size is the last one. A full page lets the
-                    // caller fetch the next page.
-                    this.Stop = nodes.Count < numPerPage ? true : false;
+                    // A page shorter than the expected size, not counting the header row, is the
+                    // last one. A full page lets the caller fetch the next page.
+                    this.Stop = nodes.Count - 1 < numPerPage ? true : false;
 
                     int k = 0;
                     foreach (HtmlNode node in nodes)
