@@ -129,7 +129,7 @@ namespace TalbeRa.Component
             formDownload.AutoStartProcess = true;
             formDownload.Text = this._ApplicationTitle + " - Downloading update...";
             
-            if (_Owner == null || (_Owner != null && !(_Owner as Form).Visible))
+            if (_Owner == null || (_Owner is Form && !(_Owner as Form).Visible))
             {
                 foreach (Form form in Application.OpenForms)
                 {
@@ -198,7 +198,7 @@ namespace TalbeRa.Component
             formDownload.AutoStartProcess = true;
             formDownload.Text = this._ApplicationTitle + " - Downloading update...";
 
-            if (_Owner == null || (_Owner != null && !(_Owner as Form).Visible))
+            if (_Owner == null || (_Owner is Form && !(_Owner as Form).Visible))
             {
                 foreach (Form form in Application.OpenForms)
                 {

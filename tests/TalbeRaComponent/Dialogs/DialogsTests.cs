@@ -140,8 +140,10 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
             }
         }
 
-        [Fact]
-        public void AnOptionalUpdateAnsweredNoStartsNoDownload()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnOptionalUpdateAnsweredNoStartsNoDownload(bool windowOwner)
         {
             using (StandInServer server = new StandInServer(TestEnvironment.FreePort()))
             {
@@ -154,12 +156,22 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
                         SoftwareUpdater updater = new SoftwareUpdater();
                         updater.WebServiceUrl = Url(server);
                         updater.ApplicationTitle = "Test";
+                        // The owner may be any window, e.g. a NativeWindow wrapping a window's handle.
+                        Form main = new Form();
+                        NativeWindow owner = new NativeWindow();
+                        if (windowOwner)
+                        {
+                            owner.AssignHandle(main.Handle);
+                            updater.Owner = owner;
+                        }
                         using (MessageAnswerer answerer = new MessageAnswerer(DialogResult.No))
                         {
                             updater.CheckVersion();
                             Assert.Equal(new[] { "Your application is outdated, download the new version now?" }, answerer.Texts);
                             Assert.Empty(answerer.Forms);
                         }
+                        owner.ReleaseHandle();
+                        main.Dispose();
                     });
                 }
                 finally
