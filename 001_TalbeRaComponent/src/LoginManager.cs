@@ -60,10 +60,10 @@ namespace TalbeRa.Component
             // RunWorkerCompleted is raised on the thread that called StartLogin when that thread
             // has a synchronization context, as a Windows Forms UI thread does, so handlers can
             // touch controls. The handler list is checked for null because no subscriber may be
-            // attached.
+            // attached. A call that threw is reported as "", the reply of a server not reached.
             if (loginExecutedEvent != null)
             {
-                loginExecutedEvent(this, new StatusCodeEventArgs(_Response));
+                loginExecutedEvent(this, new StatusCodeEventArgs(e.Error != null ? "" : _Response));
             }
         }
         private void _Worker_DoWork(object sender, DoWorkEventArgs e)
@@ -72,7 +72,7 @@ namespace TalbeRa.Component
 
             // The response is stored in a field rather than e.Result, so a second StartLogin
             // before this completes can overwrite it. If Call throws, _Response keeps its old
-            // value and the completed handler still raises LoginExecuted with it.
+            // value and the completed handler raises LoginExecuted with "" instead.
             _Response = request.Call();
         }
         #endregion

@@ -157,14 +157,13 @@ namespace TalbeRa.Component
 
         /// <summary>
         /// When started from the UI thread, this runs back on that thread, so handlers may touch
-        /// controls. Exceptions from the call are not examined, so a failed request reports
-        /// whatever _Response last held.
+        /// controls. A call that threw is reported as "", the reply of a server not reached.
         /// </summary>
         void _Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (RegistrationExecuted != null)
             {
-                RegistrationExecuted(this, new StatusCodeEventArgs(_Response));
+                RegistrationExecuted(this, new StatusCodeEventArgs(e.Error != null ? "" : _Response));
             }
         }
 

@@ -210,7 +210,7 @@ namespace TalbeRa.Component
                 }
             }
 
-            switch (e.Result.ToString())
+            switch (e.Error != null ? "" : e.Result.ToString())
             {
                 case "405":
                     {

@@ -233,7 +233,7 @@ namespace TalbeRa.Component.Dialogs
             worker.DoWork += delegate(object s, DoWorkEventArgs a) { a.Result = caller.Call(); };
             worker.RunWorkerCompleted += delegate(object s, RunWorkerCompletedEventArgs a)
             {
-                bool taken = (string)a.Result != "200" && (string)a.Result != "";
+                bool taken = a.Error == null && (string)a.Result != "200" && (string)a.Result != "";
                 field.ForeColor = taken ? this._Style.ForeErrorColor : this._Style.ForeColor;
                 this.lblMessage.Text = taken ? message : "";
             };
