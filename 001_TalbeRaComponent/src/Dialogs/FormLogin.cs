@@ -293,7 +293,8 @@ namespace TalbeRa.Component.Dialogs
         {
             l.AutoSize = false;
             l.Font = _Style.SelectedFont;
-            l.Size = TextRenderer.MeasureText(CreateGraphics(), l.Text, _Style.SelectedFont);
+            using (Graphics g = CreateGraphics())
+                l.Size = TextRenderer.MeasureText(g, l.Text, _Style.SelectedFont);
             l.TabStop = false;
             l.ForeColor = _Style.ForeColor;
             l.TextAlign = ContentAlignment.MiddleLeft;
@@ -359,6 +360,7 @@ namespace TalbeRa.Component.Dialogs
         {
             Graphics g = this.CreateGraphics();
             Size size = TextRenderer.MeasureText(g, text, font);
+            g.Dispose();
 
             return new Size(size.Width + 10, size.Height + 10);
         }
