@@ -147,7 +147,7 @@ namespace TalbeRa.Component
                     {
                         formDownload.Url = this.GetUrlSetup();
                         if (Uri.IsWellFormedUriString(formDownload.Url, UriKind.RelativeOrAbsolute)
-                            && MsgBox.Show(_Owner, "Your application is outdated, download the new version now?", (this.ApplicationTitle != "") ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
+                            && MsgBox.Show(_Owner, "Your application is outdated, download the new version now?", !String.IsNullOrEmpty(this.ApplicationTitle) ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
                         {
                             formDownload.AutoCloseApp = true;
                             formDownload.StartDownload();
@@ -160,7 +160,7 @@ namespace TalbeRa.Component
                         formDownload.Url = this.GetUrlSetup();
                         if (Uri.IsWellFormedUriString(formDownload.Url, UriKind.RelativeOrAbsolute))
                         {
-                            if (MsgBox.Show(_Owner, "Your application is outdated, download the REQUIRED new version now?", (this.ApplicationTitle != "") ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
+                            if (MsgBox.Show(_Owner, "Your application is outdated, download the REQUIRED new version now?", !String.IsNullOrEmpty(this.ApplicationTitle) ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
                             {
                                 formDownload.AutoCloseApp = true;
                                 formDownload.StartDownload();
@@ -175,6 +175,7 @@ namespace TalbeRa.Component
                         break;
                     }
             }
+            formDownload.Dispose();
         }
 
         private void _Worker_DoWork(object sender, DoWorkEventArgs e)
@@ -216,7 +217,7 @@ namespace TalbeRa.Component
                     {
                         formDownload.Url = this.GetUrlSetup();
                         if (Uri.IsWellFormedUriString(formDownload.Url, UriKind.RelativeOrAbsolute) 
-                            && MsgBox.Show(_Owner, "Your application is outdated, download the new version now?", (this.ApplicationTitle != "") ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
+                            && MsgBox.Show(_Owner, "Your application is outdated, download the new version now?", !String.IsNullOrEmpty(this.ApplicationTitle) ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
                         {
                             formDownload.AutoCloseApp = true;
                             formDownload.StartDownload();
@@ -229,7 +230,7 @@ namespace TalbeRa.Component
                         formDownload.Url = this.GetUrlSetup();
                         if (Uri.IsWellFormedUriString(formDownload.Url, UriKind.RelativeOrAbsolute))
                         {
-                            if (MsgBox.Show(_Owner, "Your application is outdated, download the REQUIRED new version now?", (this.ApplicationTitle != "") ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
+                            if (MsgBox.Show(_Owner, "Your application is outdated, download the REQUIRED new version now?", !String.IsNullOrEmpty(this.ApplicationTitle) ? this.ApplicationTitle : this._ApplicationName, Dialogs.MsgBox.Buttons.YesNo, "Question", "Icon", this._MsgBoxStyle) == DialogResult.Yes)
                             {
                                 formDownload.AutoCloseApp = true;
                                 formDownload.StartDownload();
@@ -244,6 +245,7 @@ namespace TalbeRa.Component
                         break;
                     }
             }
+            formDownload.Dispose();
         }
 
         #endregion
