@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using MonoTorrent.Common;
 using PureComponents.EntrySet.Lists;
 using TalbeRa.Formatting;
@@ -101,17 +102,22 @@ namespace UltraTorrent.Tests
         public void ClosingAndStartingAgainRestoresTheListAndTheColumnWidths()
         {
             string path = Remote("restored.bin");
-            using (UltraTorrentApp app = new UltraTorrentApp(path))
+            string album = Local("album", "album/one.mp3", "album/two.mp3");
+            using (UltraTorrentApp app = new UltraTorrentApp(path, album))
             {
-                app.WaitUntil(() => app.Rows().Length == 1, "the torrent of the command line");
+                app.WaitUntil(() => app.Rows().Length == 2, "the torrents of the command line");
                 app.Do(() => app.Grid.Columns[0].Width = 321);
             }
 
+            // The first torrent listed twice in the saved list.
+            XDocument saved = XDocument.Load(Settings.TorrentsDataPath);
+            saved.Root.AddFirst(saved.Root.Elements().First());
+            saved.Save(Settings.TorrentsDataPath);
             Program.Initialize();
             using (UltraTorrentApp app = new UltraTorrentApp())
             {
-                app.WaitUntil(() => app.Rows().Length == 1, "the saved torrent");
-                Assert.Equal("restored.bin", app.Rows()[0][0]);
+                app.WaitUntil(() => app.Rows().Length == 2, "the saved torrents");
+                Assert.Equal(new[] { "album", "restored.bin" }, app.Rows().Select(r => r[0]).OrderBy(n => n));
                 Assert.Equal(321, app.Get(() => app.Grid.Columns[0].Width));
             }
         }

@@ -1421,41 +1421,49 @@ namespace UltraTorrent.DownloadControls
 
                 foreach (TorrentManagerInfo managerInfo in loadedList)
                 {
-                    Torrent torrent = null;
-
-                    // A .torrent file that cannot be loaded is skipped silently, and that entry
-                    // disappears at the next save.
-                    Torrent.TryLoad(managerInfo.TorrentFilePath, out torrent);
-
-                    if (torrent != null)
+                    // An entry that throws, such as a torrent listed twice, is skipped too, and
+                    // the entries after it still load.
+                    try
                     {
-                        TorrentManager manager = null;
+                        Torrent torrent = null;
 
-                        // The fast-resume data is used only when it holds the torrent's info hash.
-                        // Otherwise the manager is built without it.
-                        if (_FastResume.ContainsKey(torrent.InfoHash))
+                        // A .torrent file that cannot be loaded is skipped silently, and that entry
+                        // disappears at the next save.
+                        Torrent.TryLoad(managerInfo.TorrentFilePath, out torrent);
+
+                        if (torrent != null)
                         {
-                            manager = new TorrentManager(torrent, managerInfo.SavePath, managerInfo.Settings, new FastResume((BEncodedDictionary)_FastResume[torrent.InfoHash]));
+                            TorrentManager manager = null;
+
+                            // The fast-resume data is used only when it holds the torrent's info hash.
+                            // Otherwise the manager is built without it.
+                            if (_FastResume.ContainsKey(torrent.InfoHash))
+                            {
+                                manager = new TorrentManager(torrent, managerInfo.SavePath, managerInfo.Settings, new FastResume((BEncodedDictionary)_FastResume[torrent.InfoHash]));
+                            }
+                            else
+                            {
+                                manager = new TorrentManager(torrent, managerInfo.SavePath, managerInfo.Settings);
+                            }
+
+                            _ClientEngine.Register(manager);
+
+                            LightGridRow row = new LightGridRow();
+                            lgDownloads.Rows.Add(row);
+
+                            TorrentListItem lst = new TorrentListItem(manager);
+                            lst.InitialState = managerInfo.State;
+
+                            row.DataItem = lst;
+                            row.DataBind();
+
+                            // "Pending" in the State cell (index 4) marks rows created in this pass,
+                            // so only they are started in the second loop.
+                            row.Cells[4].Text = "Pending";
                         }
-                        else
-                        {
-                            manager = new TorrentManager(torrent, managerInfo.SavePath, managerInfo.Settings);
-                        }
-
-                        _ClientEngine.Register(manager);
-
-                        LightGridRow row = new LightGridRow();
-                        lgDownloads.Rows.Add(row);
-
-                        TorrentListItem lst = new TorrentListItem(manager);
-                        lst.InitialState = managerInfo.State;
-
-                        row.DataItem = lst;
-                        row.DataBind();
-
-                        // "Pending" in the State cell (index 4) marks rows created in this pass,
-                        // so only they are started in the second loop.
-                        row.Cells[4].Text = "Pending";
+                    }
+                    catch
+                    {
                     }
                 }
 
