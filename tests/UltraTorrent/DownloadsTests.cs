@@ -103,10 +103,13 @@ namespace UltraTorrent.Tests
         {
             string path = Remote("restored.bin");
             string album = Local("album", "album/one.mp3", "album/two.mp3");
+            string folder = Program.AppSettings.DownloadsFolder;
             using (UltraTorrentApp app = new UltraTorrentApp(path, album))
             {
                 app.WaitUntil(() => app.Rows().Length == 2, "the torrents of the command line");
                 app.Do(() => app.Grid.Columns[0].Width = 321);
+                // A new downloads folder is for the torrents added from now on.
+                Program.AppSettings.DownloadsFolder = Path.Combine(_Home, "new");
             }
 
             // The first torrent listed twice in the saved list.
@@ -118,6 +121,8 @@ namespace UltraTorrent.Tests
             {
                 app.WaitUntil(() => app.Rows().Length == 2, "the saved torrents");
                 Assert.Equal(new[] { "album", "restored.bin" }, app.Rows().Select(r => r[0]).OrderBy(n => n));
+                Assert.Equal(new[] { Path.Combine(folder, "album"), folder }, app.Get(() => app.Grid.Rows.Cast<LightGridRow>().Select(r => ((DownloadControls.TorrentListItem)r.DataItem).TorrentManager)
+                    .OrderBy(m => m.Torrent.Name).Select(m => m.SavePath).ToArray()));
                 Assert.Equal(321, app.Get(() => app.Grid.Columns[0].Width));
             }
         }

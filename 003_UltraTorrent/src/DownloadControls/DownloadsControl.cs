@@ -1718,9 +1718,10 @@ namespace UltraTorrent.DownloadControls
                         managerInfo.TorrentFilePath = manager.Torrent.TorrentPath;
                         managerInfo.StartTime = manager.StartTime;
                         managerInfo.State = manager.State.ToString();
-                        // The path recorded is the current DownloadsFolder setting, not
-                        // manager.SavePath.
-                        managerInfo.SavePath = Program.AppSettings.DownloadsFolder;
+                        // The path recorded is the folder the torrent was added to, so a later
+                        // change of DownloadsFolder leaves it where its data is: manager.SavePath,
+                        // less the torrent's own folder for a multi-file torrent.
+                        managerInfo.SavePath = manager.Torrent.Files.Length > 1 ? Path.GetDirectoryName(manager.SavePath) : manager.SavePath;
 
                         torrents.Add(managerInfo);
                     }
