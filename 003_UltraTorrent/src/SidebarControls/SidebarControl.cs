@@ -271,6 +271,7 @@ namespace UltraTorrent.SidebarControls
 
             lbAll.Underline = true;
             lbAll.Style.ForeColor = System.Drawing.Color.RoyalBlue;
+            _ClickedControl = lbAll;
 
             (this.FindForm() as GUITorrent).DownloadControl.FilterGrid(filters);
         }
@@ -372,7 +373,7 @@ namespace UltraTorrent.SidebarControls
 
         private void lbSide_MouseLeave(object sender, EventArgs e)
         {
-            // Until a filter is clicked, leaving any label removes its highlight.
+            // Until a filter is clicked or set to All, leaving any label removes its highlight.
             if (_ClickedControl != null)
             {
                 Control control = sender as Control;
