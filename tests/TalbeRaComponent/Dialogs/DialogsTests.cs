@@ -156,21 +156,16 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
                         SoftwareUpdater updater = new SoftwareUpdater();
                         updater.WebServiceUrl = Url(server);
                         updater.ApplicationTitle = "Test";
-                        // The owner may be any window, e.g. a NativeWindow wrapping a window's handle.
+                        // The owner may be any window, e.g. a wrapper of a window's handle.
                         Form main = new Form();
-                        NativeWindow owner = new NativeWindow();
                         if (windowOwner)
-                        {
-                            owner.AssignHandle(main.Handle);
-                            updater.Owner = owner;
-                        }
+                            updater.Owner = new WindowWrapper { Handle = main.Handle };
                         using (MessageAnswerer answerer = new MessageAnswerer(DialogResult.No))
                         {
                             updater.CheckVersion();
                             Assert.Equal(new[] { "Your application is outdated, download the new version now?" }, answerer.Texts);
                             Assert.Empty(answerer.Forms);
                         }
-                        owner.ReleaseHandle();
                         main.Dispose();
                     });
                 }
@@ -179,6 +174,14 @@ namespace UltraTorrent.Tests.TalbeRaComponent.Dialogs
                     Services.LatestVersion = null;
                 }
             }
+        }
+
+        /// <summary>
+        /// A window that is not a Form: its handle alone.
+        /// </summary>
+        private sealed class WindowWrapper : IWin32Window
+        {
+            public IntPtr Handle { get; set; }
         }
     }
 }
