@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using TalbeRa.Net;
-using TalbeRa.Net.Proxy;
 
 namespace TalbeRa.Component
 {
@@ -44,7 +43,7 @@ namespace TalbeRa.Component
         {
             // The parameters are captured when StartLogin is called, so changing Username or
             // Password afterwards does not affect a login already running.
-            HttpRequestCaller request = new HttpRequestCaller(_WebServiceUrl, (BaseProxy)null);
+            HttpRequestCaller request = new HttpRequestCaller(_WebServiceUrl, null);
             request.Parameters.Add(new HttpRequestParameter("AppId", base.AppId));
             request.Parameters.Add(new HttpRequestParameter("Username", _Username));
             request.Parameters.Add(new HttpRequestParameter("Password", _Password));
