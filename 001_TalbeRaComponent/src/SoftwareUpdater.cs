@@ -106,9 +106,7 @@ namespace TalbeRa.Component
                 caller.Parameters.Add(new HttpRequestParameter("FileCode", _ApplicationName));
             }
             caller.ResponseFormat = HttpResponseFormat.Plain;
-            String str = caller.Call();
-            caller = null;
-            return str;
+            return caller.Call();
         }
 
         public void CheckVersion()
@@ -122,7 +120,6 @@ namespace TalbeRa.Component
             }
             caller.ResponseFormat = HttpResponseFormat.Ini;
             String result = caller.Call();
-            caller = null;
 
             Dialogs.FormDownload formDownload = new Dialogs.FormDownload(this.DialogStyle);
             formDownload.AutoStartDownload = false;
@@ -189,7 +186,6 @@ namespace TalbeRa.Component
             }
             caller.ResponseFormat = HttpResponseFormat.Ini;
             e.Result = caller.Call();    
-            caller = null;
         }
 
         private void _Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
