@@ -3,8 +3,8 @@ namespace TalbeRa.Component
 {
 
     /// <summary>
-    /// Carries the raw response text from the registration web service to RegistrationExecuted
-    /// handlers; it may be null.
+    /// Carries the raw response text from the login or registration web service to LoginExecuted
+    /// and RegistrationExecuted handlers; it may be null.
     /// </summary>
     public class StatusCodeEventArgs : EventArgs
     {

@@ -13,7 +13,7 @@ using TalbeRa.Component;
 namespace TalbeRa.Component.Dialogs {
 
 	/// <summary>
-	/// Definition of style for <see cref="TaskDialog"/> class
+	/// Definition of style for the dialogs: <see cref="MsgBox"/>, <see cref="FormLogin"/>, <see cref="FormRegistration"/> and <see cref="FormDownload"/>
 	/// </summary>
 	public class Style : ICloneable {
 
@@ -59,7 +59,7 @@ namespace TalbeRa.Component.Dialogs {
 		}
 
 		/// <summary>
-		/// Minimum width for <see cref="TaskDialog"/> object
+		/// Minimum width for a <see cref="MsgBox"/> window, and the width of <see cref="FormDownload"/>
 		/// </summary>
 		public int MinWidth {
 			get { return _MinWidth; }
@@ -67,7 +67,7 @@ namespace TalbeRa.Component.Dialogs {
 		}
 
 		/// <summary>
-		/// Maximum width for <see cref="TaskDialog"/> object
+		/// Maximum width for a <see cref="MsgBox"/> window
 		/// </summary>
 		public int MaxWidth {
 			get { return _MaxWidth; }
