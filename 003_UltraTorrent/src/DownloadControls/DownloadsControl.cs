@@ -36,7 +36,7 @@ namespace UltraTorrent.DownloadControls
 
         #region Controls
 
-        private delegate void SampleDelegate(string text);
+        private delegate void SetTextFormDelegate(string text);
 
         #endregion
 
