@@ -880,10 +880,10 @@ namespace UltraTorrent.DownloadControls
         }
 
         /// <summary>
-        /// sub is taken off the seeder count so a torrent that is already counted as seeding does
+        /// alreadyCounted is taken off the seeder count so a torrent already counted as seeding does
         /// not block itself.
         /// </summary>
-        private bool EnsureSeedingTorrent(int sub)
+        private bool EnsureSeedingTorrent(int alreadyCounted)
         {
             if (Program.AppSettings.MaxActiveTorrents != 0)
             {
@@ -898,9 +898,9 @@ namespace UltraTorrent.DownloadControls
                 }
 
                 // Seeding slots are whatever MaxActiveTorrents leaves after MaxActiveDownloads.
-                // With 5 and 3 there are 2 slots: two seeders with sub 1 give 1 < 2, which is
+                // With 5 and 3 there are 2 slots: two seeders with alreadyCounted 1 give 1 < 2, which is
                 // true; three seeders give 2 < 2, which is false.
-                return ((seedersCount - sub) < (Program.AppSettings.MaxActiveTorrents - Program.AppSettings.MaxActiveDownloads));
+                return ((seedersCount - alreadyCounted) < (Program.AppSettings.MaxActiveTorrents - Program.AppSettings.MaxActiveDownloads));
             }
 
             return true;
