@@ -1219,9 +1219,9 @@ namespace UltraTorrent.DownloadControls
                 }
             }
 
-            // Despite its name, this holds the space required: the new torrent's size plus the
+            // The space required is the new torrent's size plus the
             // full size of every torrent already registered.
-            ulong freeSpace = ulong.Parse(torrent.Size.ToString()) + GetTotalTorrentsSize();
+            ulong requiredSpace = ulong.Parse(torrent.Size.ToString()) + GetTotalTorrentsSize();
             bool allowedDownload = true;
 
             #region Calculate Free Disk Space
@@ -1237,7 +1237,7 @@ namespace UltraTorrent.DownloadControls
                 // allowed.
                 if (GetDiskFreeSpaceEx(manager.SavePath.Substring(0, 3), out freeBytes, out totalBytes, out freeBytesStorage))
                 {
-                    if (freeSpace >= freeBytesStorage)
+                    if (requiredSpace >= freeBytesStorage)
                     {
                         DialogResult choice = MsgBox.Show(_ParentForm, Program.LanguageManager.GetElement("msgFreeDiskSpace", "Not enough disk space.\nDo you add this torrent anyway?\n\nIf so, our advice is to free up disk space!").Value, "UltraTorrent - Downloads",
                                                           MsgBox.Buttons.YesNo, MsgBox.Icon.Question, Settings.DialogStyle);
@@ -1252,7 +1252,7 @@ namespace UltraTorrent.DownloadControls
             }
             catch { }
 
-            freeSpace = 0;
+            requiredSpace = 0;
             #endregion
 
             if (allowedDownload)
