@@ -2354,20 +2354,20 @@ namespace UltraTorrent.DownloadControls
                 // The tag is "<TYPE>_<number>". The number is the KB/s figure from the label and
                 // is passed unchanged to SetMaxDownloadSpeed or SetMaxUploadSpeed. An item with a
                 // null Tag would throw here.
-                string type1 = item.Tag.ToString().Split('_')[0];
-                int speed1 = int.Parse(item.Tag.ToString().Split('_')[1]);
+                string direction = item.Tag.ToString().Split('_')[0];
+                int speed = int.Parse(item.Tag.ToString().Split('_')[1]);
 
                 foreach (LightGridRow row in lgDownloads.SelectedRows)
                 {
                     TorrentListItem listItem = row.DataItem as TorrentListItem;
 
-                    switch (type1)
+                    switch (direction)
                     {
                         case "DOWNLOAD":
-                            listItem.SetMaxDownloadSpeed(speed1);
+                            listItem.SetMaxDownloadSpeed(speed);
                             break;
                         case "UPLOAD":
-                            listItem.SetMaxUploadSpeed(speed1);
+                            listItem.SetMaxUploadSpeed(speed);
                             break;
                     }
                 }
