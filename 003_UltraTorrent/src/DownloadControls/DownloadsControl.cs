@@ -1606,11 +1606,11 @@ namespace UltraTorrent.DownloadControls
         {
             LightGridColumn columnStatus = lgDownloads.Columns[4];
 
-            FieldInfo fieldInfo1 = columnStatus.GetType().GetField("m_CheckedCollection", BindingFlags.Instance | BindingFlags.NonPublic);
-            FieldInfo fieldInfo2 = columnStatus.GetType().GetField("m_IsFilterMenuActive", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo checkedCollectionField = columnStatus.GetType().GetField("m_CheckedCollection", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo filterMenuActiveField = columnStatus.GetType().GetField("m_IsFilterMenuActive", BindingFlags.Instance | BindingFlags.NonPublic);
             PropertyInfo propertyInfo = columnStatus.GetType().GetProperty("IsFilterChanged", BindingFlags.Instance | BindingFlags.NonPublic);
 
-            Hashtable checkStatus = (Hashtable)fieldInfo1.GetValue(columnStatus);
+            Hashtable checkStatus = (Hashtable)checkedCollectionField.GetValue(columnStatus);
 
             if (checkStatus != null)
             {
@@ -1631,16 +1631,16 @@ namespace UltraTorrent.DownloadControls
                 checkStatus.Add(filter, false);
             }
 
-            fieldInfo1.SetValue(columnStatus, checkStatus);
+            checkedCollectionField.SetValue(columnStatus, checkStatus);
 
-            var booleanConverter = TypeDescriptor.GetConverter(fieldInfo2.FieldType);
+            var booleanConverter = TypeDescriptor.GetConverter(filterMenuActiveField.FieldType);
             // The boolean is produced through the field type's converter and is written to both
             // the field and the property.
-            object obj = booleanConverter.ConvertFrom("true");
+            object trueValue = booleanConverter.ConvertFrom("true");
 
-            fieldInfo2.SetValue(columnStatus, obj);
+            filterMenuActiveField.SetValue(columnStatus, trueValue);
 
-            propertyInfo.SetValue(columnStatus, obj, null);
+            propertyInfo.SetValue(columnStatus, trueValue, null);
             lgDownloads.Invalidate(true);
 
             #endregion
