@@ -1746,9 +1746,9 @@ namespace UltraTorrent.DownloadControls
             string columns = String.Empty;
 
             // Writes every width followed by '|', which is the format Initialize parses.
-            foreach (LightGridColumn columnt in lgDownloads.Columns)
+            foreach (LightGridColumn column in lgDownloads.Columns)
             {
-                columns += string.Format("{0}|", columnt.Width);
+                columns += string.Format("{0}|", column.Width);
             }
 
             Program.AppSettings.ColumnGridDownloads = columns;
