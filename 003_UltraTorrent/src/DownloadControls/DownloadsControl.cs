@@ -918,9 +918,9 @@ namespace UltraTorrent.DownloadControls
                 LightGridRow row = new LightGridRow();
                 lgDownloads.Rows.Add(row);
 
-                TorrentListItem lst = new TorrentListItem(torrentManager);
+                TorrentListItem listItem = new TorrentListItem(torrentManager);
 
-                row.DataItem = lst;
+                row.DataItem = listItem;
                 row.DataBind();
             }
 
@@ -1451,10 +1451,10 @@ namespace UltraTorrent.DownloadControls
                             LightGridRow row = new LightGridRow();
                             lgDownloads.Rows.Add(row);
 
-                            TorrentListItem lst = new TorrentListItem(manager);
-                            lst.InitialState = managerInfo.State;
+                            TorrentListItem listItem = new TorrentListItem(manager);
+                            listItem.InitialState = managerInfo.State;
 
-                            row.DataItem = lst;
+                            row.DataItem = listItem;
                             row.DataBind();
 
                             // "Pending" in the State cell (index 4) marks rows created in this pass,
@@ -1473,9 +1473,9 @@ namespace UltraTorrent.DownloadControls
                 {
                     if (row.Cells[4].Text.Equals("Pending"))
                     {
-                        TorrentListItem lst = row.DataItem as TorrentListItem;
+                        TorrentListItem listItem = row.DataItem as TorrentListItem;
 
-                        BindTorrent(lst.TorrentManager, true, lst.InitialState);
+                        BindTorrent(listItem.TorrentManager, true, listItem.InitialState);
                         RowDataBindThread(row);
 
                         // Starts are spaced 100 ms apart on the calling thread. With 50 torrents
