@@ -299,20 +299,20 @@ namespace UltraTorrent.DownloadControls
 
         private void LightGrid_SizeChanged(object sender, EventArgs e)
         {
-            LightGrid item = sender as LightGrid;
+            LightGrid grid = sender as LightGrid;
             // The column widths are grown or shrunk so their total equals the grid width minus 2.
             // The whole difference goes into the first column. Example: a grid 724 wide with
             // columns totalling 720 gives 722 - 720 = 2 extra pixels to column 0. Shrinking can
             // push column 0 below zero if the grid gets narrower than the other columns combined.
-            int widthControl = item.Width - 2;
+            int widthControl = grid.Width - 2;
             int widthColumnNoAdjust = 0;
-            foreach (LightGridColumn grid in item.Columns)
+            foreach (LightGridColumn column in grid.Columns)
             {
-                widthColumnNoAdjust += grid.Width;
+                widthColumnNoAdjust += column.Width;
             }
-            int widthColumn = widthControl - widthColumnNoAdjust;
+            int widthDifference = widthControl - widthColumnNoAdjust;
 
-            item.Columns[0].Width += widthColumn;
+            grid.Columns[0].Width += widthDifference;
         }
     }
 }
