@@ -39,69 +39,69 @@ namespace UltraTorrent.DownloadControls
                 //設定預設值
                 this.ClearInfo();
 
-                string[] _gridInfoTrackers = null;
+                string[] trackerWidths = null;
                 // The saved widths are a '|'-joined list of integers in column order, as written
                 // by CloseDownloadInfo. That list ends with '|', so Split yields one trailing
                 // empty entry, which is never read. Example: "300|80|80|80|90|90|".
                 if (!String.IsNullOrEmpty(Program.AppSettings.ColumnGridInfoTrackers))
                 {
-                    _gridInfoTrackers = Program.AppSettings.ColumnGridInfoTrackers.Split('|');
+                    trackerWidths = Program.AppSettings.ColumnGridInfoTrackers.Split('|');
                 }
                 else
                 {
                     // With no saved widths, the designer widths are used, so the parsing below
                     // runs the same way in both cases.
-                    _gridInfoTrackers = new string[lgTrackers.Columns.Count];
-                    _gridInfoTrackers[0] = lgTrackers.Columns[0].Width.ToString();
-                    _gridInfoTrackers[1] = lgTrackers.Columns[1].Width.ToString();
-                    _gridInfoTrackers[2] = lgTrackers.Columns[2].Width.ToString();
-                    _gridInfoTrackers[3] = lgTrackers.Columns[3].Width.ToString();
-                    _gridInfoTrackers[4] = lgTrackers.Columns[4].Width.ToString();
-                    _gridInfoTrackers[5] = lgTrackers.Columns[5].Width.ToString();
+                    trackerWidths = new string[lgTrackers.Columns.Count];
+                    trackerWidths[0] = lgTrackers.Columns[0].Width.ToString();
+                    trackerWidths[1] = lgTrackers.Columns[1].Width.ToString();
+                    trackerWidths[2] = lgTrackers.Columns[2].Width.ToString();
+                    trackerWidths[3] = lgTrackers.Columns[3].Width.ToString();
+                    trackerWidths[4] = lgTrackers.Columns[4].Width.ToString();
+                    trackerWidths[5] = lgTrackers.Columns[5].Width.ToString();
                 }
 
                 lgTrackers.Columns[0].Text = Program.LanguageManager.GetElement("name", "Name").Value;
-                lgTrackers.Columns[0].Width = int.Parse(_gridInfoTrackers[0]);
+                lgTrackers.Columns[0].Width = int.Parse(trackerWidths[0]);
                 lgTrackers.Columns[1].Text = Program.LanguageManager.GetElement("status", "Status").Value;
-                lgTrackers.Columns[1].Width = int.Parse(_gridInfoTrackers[1]);
+                lgTrackers.Columns[1].Width = int.Parse(trackerWidths[1]);
                 lgTrackers.Columns[2].Text = Program.LanguageManager.GetElement("updateIn", "Update In").Value;
-                lgTrackers.Columns[2].Width = int.Parse(_gridInfoTrackers[2]);
+                lgTrackers.Columns[2].Width = int.Parse(trackerWidths[2]);
                 lgTrackers.Columns[3].Text = Program.LanguageManager.GetElement("complete", "Complete").Value;
-                lgTrackers.Columns[3].Width = int.Parse(_gridInfoTrackers[3]);
+                lgTrackers.Columns[3].Width = int.Parse(trackerWidths[3]);
                 lgTrackers.Columns[4].Text = Program.LanguageManager.GetElement("incomplete", "Incomplete").Value;
-                lgTrackers.Columns[4].Width = int.Parse(_gridInfoTrackers[4]);
+                lgTrackers.Columns[4].Width = int.Parse(trackerWidths[4]);
                 lgTrackers.Columns[5].Text = Program.LanguageManager.GetElement("downloaded", "Downloaded").Value;
-                lgTrackers.Columns[5].Width = int.Parse(_gridInfoTrackers[5]);
+                lgTrackers.Columns[5].Width = int.Parse(trackerWidths[5]);
 
-                _gridInfoTrackers = null;
+                trackerWidths = null;
 
-                string[] _gridInfoFiles = null;
+                string[] fileWidths = null;
                 if (!String.IsNullOrEmpty(Program.AppSettings.ColumnGridInfoFiles))
                 {
-                    _gridInfoFiles = Program.AppSettings.ColumnGridInfoFiles.Split('|');
+                    fileWidths = Program.AppSettings.ColumnGridInfoFiles.Split('|');
                 }
                 else
                 {
-                    _gridInfoFiles = new string[lgFiles.Columns.Count];
-                    _gridInfoFiles[0] = lgFiles.Columns[0].Width.ToString();
-                    _gridInfoFiles[1] = lgFiles.Columns[1].Width.ToString();
-                    _gridInfoFiles[2] = lgFiles.Columns[2].Width.ToString();
-                    _gridInfoFiles[3] = lgFiles.Columns[3].Width.ToString();
-                    _gridInfoFiles[4] = lgFiles.Columns[4].Width.ToString();
+                    fileWidths = new string[lgFiles.Columns.Count];
+                    fileWidths[0] = lgFiles.Columns[0].Width.ToString();
+                    fileWidths[1] = lgFiles.Columns[1].Width.ToString();
+                    fileWidths[2] = lgFiles.Columns[2].Width.ToString();
+                    fileWidths[3] = lgFiles.Columns[3].Width.ToString();
+                    fileWidths[4] = lgFiles.Columns[4].Width.ToString();
                 }
 
                 lgFiles.Columns[0].Text = Program.LanguageManager.GetElement("path", "Path").Value;
-                lgFiles.Columns[0].Width = int.Parse(_gridInfoFiles[0]);
+                lgFiles.Columns[0].Width = int.Parse(fileWidths[0]);
                 lgFiles.Columns[1].Text = Program.LanguageManager.GetElement("size", "Size").Value;
-                lgFiles.Columns[1].Width = int.Parse(_gridInfoFiles[1]);
+                lgFiles.Columns[1].Width = int.Parse(fileWidths[1]);
                 lgFiles.Columns[2].Text = Program.LanguageManager.GetElement("downSize", "Downloaded size").Value;
-                lgFiles.Columns[2].Width = int.Parse(_gridInfoFiles[2]);
+                lgFiles.Columns[2].Width = int.Parse(fileWidths[2]);
                 lgFiles.Columns[3].Text = Program.LanguageManager.GetElement("progress", "Progress").Value;
-                lgFiles.Columns[3].Width = int.Parse(_gridInfoFiles[3]);
+                lgFiles.Columns[3].Width = int.Parse(fileWidths[3]);
                 lgFiles.Columns[4].Text = Program.LanguageManager.GetElement("priority", "Priority").Value;
-                lgFiles.Columns[4].Width = int.Parse(_gridInfoFiles[4]);
+                lgFiles.Columns[4].Width = int.Parse(fileWidths[4]);
 
-                _gridInfoFiles = null;
+                fileWidths = null;
             }
             catch
             { }
