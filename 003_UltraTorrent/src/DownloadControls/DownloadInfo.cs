@@ -155,8 +155,7 @@ namespace UltraTorrent.DownloadControls
             // This handler runs on a thread-pool thread, not the UI thread. Only the visible tab
             // is refreshed, and the case numbers follow the order of the Pages array: General,
             // Trackers, Files.
-            int index = tabDownloadInfo.SelectedIndex;
-            switch (index)
+            switch (tabDownloadInfo.SelectedIndex)
             {
                 case 0:
                     if (this._ItemBox != null)
