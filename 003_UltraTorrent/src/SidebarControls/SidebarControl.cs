@@ -121,12 +121,12 @@ namespace UltraTorrent.SidebarControls
             // first five get a label.
             for (int i = 0; i < _Last5Search.Count; i++)
             {
-                string label = string.Format("lbSearch{0}", i + 1);
+                string labelName = string.Format("lbSearch{0}", i + 1);
 
                 // Labels are found by their Name inside cpSearch, so renaming lbSearch1..5 or
                 // moving them out of the panel silently leaves slots empty. A sixth or later entry
                 // finds no label and is skipped.
-                if (this.cpSearch.Controls[label] is PureComponents.EntrySet.Controls.Label search)
+                if (this.cpSearch.Controls[labelName] is PureComponents.EntrySet.Controls.Label searchLabel)
                 {
                     string displayText = _Last5Search[i];
 
@@ -136,10 +136,10 @@ namespace UltraTorrent.SidebarControls
                     if (displayText.Length >= 15)
                         displayText = displayText.Substring(0, 12) + "...";
 
-                    search.Text = displayText;
+                    searchLabel.Text = displayText;
                     // Tag keeps the full query even when Text is cut short, because lbSearch_Click
                     // reruns the search from Tag.
-                    search.Tag = _Last5Search[i];
+                    searchLabel.Tag = _Last5Search[i];
                 }
             }
         }
