@@ -2247,8 +2247,8 @@ namespace UltraTorrent.DownloadControls
                     }
                 };
 
-                _DownloadQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
-                _SeedingQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
+                _DownloadQueue.Remove(manager);
+                _SeedingQueue.Remove(manager);
 
                 if (manager.State.Equals(TorrentState.Stopped))
                 {
@@ -2428,8 +2428,8 @@ namespace UltraTorrent.DownloadControls
                         }
                     };
 
-                    _DownloadQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
-                    _SeedingQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
+                    _DownloadQueue.Remove(manager);
+                    _SeedingQueue.Remove(manager);
 
                     if (manager.Equals(TorrentState.Stopped))
                     {
