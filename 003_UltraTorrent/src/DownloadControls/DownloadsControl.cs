@@ -36,7 +36,7 @@ namespace UltraTorrent.DownloadControls
 
         #region Controls
 
-        private delegate void SampleDelegate(string text);
+        private delegate void SetTextFormDelegate(string text);
 
         #endregion
 
@@ -880,10 +880,10 @@ namespace UltraTorrent.DownloadControls
         }
 
         /// <summary>
-        /// sub is taken off the seeder count so a torrent that is already counted as seeding does
+        /// alreadyCounted is taken off the seeder count so a torrent already counted as seeding does
         /// not block itself.
         /// </summary>
-        private bool EnsureSeedingTorrent(int sub)
+        private bool EnsureSeedingTorrent(int alreadyCounted)
         {
             if (Program.AppSettings.MaxActiveTorrents != 0)
             {
@@ -898,9 +898,9 @@ namespace UltraTorrent.DownloadControls
                 }
 
                 // Seeding slots are whatever MaxActiveTorrents leaves after MaxActiveDownloads.
-                // With 5 and 3 there are 2 slots: two seeders with sub 1 give 1 < 2, which is
+                // With 5 and 3 there are 2 slots: two seeders with alreadyCounted 1 give 1 < 2, which is
                 // true; three seeders give 2 < 2, which is false.
-                return ((seedersCount - sub) < (Program.AppSettings.MaxActiveTorrents - Program.AppSettings.MaxActiveDownloads));
+                return ((seedersCount - alreadyCounted) < (Program.AppSettings.MaxActiveTorrents - Program.AppSettings.MaxActiveDownloads));
             }
 
             return true;
@@ -918,9 +918,9 @@ namespace UltraTorrent.DownloadControls
                 LightGridRow row = new LightGridRow();
                 lgDownloads.Rows.Add(row);
 
-                TorrentListItem lst = new TorrentListItem(torrentManager);
+                TorrentListItem listItem = new TorrentListItem(torrentManager);
 
-                row.DataItem = lst;
+                row.DataItem = listItem;
                 row.DataBind();
             }
 
@@ -1219,9 +1219,9 @@ namespace UltraTorrent.DownloadControls
                 }
             }
 
-            // Despite its name, this holds the space required: the new torrent's size plus the
+            // The space required is the new torrent's size plus the
             // full size of every torrent already registered.
-            ulong freeSpace = ulong.Parse(torrent.Size.ToString()) + GetTotalTorrentsSize();
+            ulong requiredSpace = ulong.Parse(torrent.Size.ToString()) + GetTotalTorrentsSize();
             bool allowedDownload = true;
 
             #region Calculate Free Disk Space
@@ -1237,7 +1237,7 @@ namespace UltraTorrent.DownloadControls
                 // allowed.
                 if (GetDiskFreeSpaceEx(manager.SavePath.Substring(0, 3), out freeBytes, out totalBytes, out freeBytesStorage))
                 {
-                    if (freeSpace >= freeBytesStorage)
+                    if (requiredSpace >= freeBytesStorage)
                     {
                         DialogResult choice = MsgBox.Show(_ParentForm, Program.LanguageManager.GetElement("msgFreeDiskSpace", "Not enough disk space.\nDo you add this torrent anyway?\n\nIf so, our advice is to free up disk space!").Value, "UltraTorrent - Downloads",
                                                           MsgBox.Buttons.YesNo, MsgBox.Icon.Question, Settings.DialogStyle);
@@ -1252,7 +1252,7 @@ namespace UltraTorrent.DownloadControls
             }
             catch { }
 
-            freeSpace = 0;
+            requiredSpace = 0;
             #endregion
 
             if (allowedDownload)
@@ -1451,10 +1451,10 @@ namespace UltraTorrent.DownloadControls
                             LightGridRow row = new LightGridRow();
                             lgDownloads.Rows.Add(row);
 
-                            TorrentListItem lst = new TorrentListItem(manager);
-                            lst.InitialState = managerInfo.State;
+                            TorrentListItem listItem = new TorrentListItem(manager);
+                            listItem.InitialState = managerInfo.State;
 
-                            row.DataItem = lst;
+                            row.DataItem = listItem;
                             row.DataBind();
 
                             // "Pending" in the State cell (index 4) marks rows created in this pass,
@@ -1473,9 +1473,9 @@ namespace UltraTorrent.DownloadControls
                 {
                     if (row.Cells[4].Text.Equals("Pending"))
                     {
-                        TorrentListItem lst = row.DataItem as TorrentListItem;
+                        TorrentListItem listItem = row.DataItem as TorrentListItem;
 
-                        BindTorrent(lst.TorrentManager, true, lst.InitialState);
+                        BindTorrent(listItem.TorrentManager, true, listItem.InitialState);
                         RowDataBindThread(row);
 
                         // Starts are spaced 100 ms apart on the calling thread. With 50 torrents
@@ -1606,11 +1606,11 @@ namespace UltraTorrent.DownloadControls
         {
             LightGridColumn columnStatus = lgDownloads.Columns[4];
 
-            FieldInfo fieldInfo1 = columnStatus.GetType().GetField("m_CheckedCollection", BindingFlags.Instance | BindingFlags.NonPublic);
-            FieldInfo fieldInfo2 = columnStatus.GetType().GetField("m_IsFilterMenuActive", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo checkedCollectionField = columnStatus.GetType().GetField("m_CheckedCollection", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo filterMenuActiveField = columnStatus.GetType().GetField("m_IsFilterMenuActive", BindingFlags.Instance | BindingFlags.NonPublic);
             PropertyInfo propertyInfo = columnStatus.GetType().GetProperty("IsFilterChanged", BindingFlags.Instance | BindingFlags.NonPublic);
 
-            Hashtable checkStatus = (Hashtable)fieldInfo1.GetValue(columnStatus);
+            Hashtable checkStatus = (Hashtable)checkedCollectionField.GetValue(columnStatus);
 
             if (checkStatus != null)
             {
@@ -1631,16 +1631,16 @@ namespace UltraTorrent.DownloadControls
                 checkStatus.Add(filter, false);
             }
 
-            fieldInfo1.SetValue(columnStatus, checkStatus);
+            checkedCollectionField.SetValue(columnStatus, checkStatus);
 
-            var booleanConverter = TypeDescriptor.GetConverter(fieldInfo2.FieldType);
+            var booleanConverter = TypeDescriptor.GetConverter(filterMenuActiveField.FieldType);
             // The boolean is produced through the field type's converter and is written to both
             // the field and the property.
-            object obj = booleanConverter.ConvertFrom("true");
+            object trueValue = booleanConverter.ConvertFrom("true");
 
-            fieldInfo2.SetValue(columnStatus, obj);
+            filterMenuActiveField.SetValue(columnStatus, trueValue);
 
-            propertyInfo.SetValue(columnStatus, obj, null);
+            propertyInfo.SetValue(columnStatus, trueValue, null);
             lgDownloads.Invalidate(true);
 
             #endregion
@@ -1746,9 +1746,9 @@ namespace UltraTorrent.DownloadControls
             string columns = String.Empty;
 
             // Writes every width followed by '|', which is the format Initialize parses.
-            foreach (LightGridColumn columnt in lgDownloads.Columns)
+            foreach (LightGridColumn column in lgDownloads.Columns)
             {
-                columns += string.Format("{0}|", columnt.Width);
+                columns += string.Format("{0}|", column.Width);
             }
 
             Program.AppSettings.ColumnGridDownloads = columns;
@@ -2247,8 +2247,8 @@ namespace UltraTorrent.DownloadControls
                     }
                 };
 
-                _DownloadQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
-                _SeedingQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
+                _DownloadQueue.Remove(manager);
+                _SeedingQueue.Remove(manager);
 
                 if (manager.State.Equals(TorrentState.Stopped))
                 {
@@ -2354,20 +2354,20 @@ namespace UltraTorrent.DownloadControls
                 // The tag is "<TYPE>_<number>". The number is the KB/s figure from the label and
                 // is passed unchanged to SetMaxDownloadSpeed or SetMaxUploadSpeed. An item with a
                 // null Tag would throw here.
-                string type1 = item.Tag.ToString().Split('_')[0];
-                int speed1 = int.Parse(item.Tag.ToString().Split('_')[1]);
+                string direction = item.Tag.ToString().Split('_')[0];
+                int speed = int.Parse(item.Tag.ToString().Split('_')[1]);
 
                 foreach (LightGridRow row in lgDownloads.SelectedRows)
                 {
                     TorrentListItem listItem = row.DataItem as TorrentListItem;
 
-                    switch (type1)
+                    switch (direction)
                     {
                         case "DOWNLOAD":
-                            listItem.SetMaxDownloadSpeed(speed1);
+                            listItem.SetMaxDownloadSpeed(speed);
                             break;
                         case "UPLOAD":
-                            listItem.SetMaxUploadSpeed(speed1);
+                            listItem.SetMaxUploadSpeed(speed);
                             break;
                     }
                 }
@@ -2428,8 +2428,8 @@ namespace UltraTorrent.DownloadControls
                         }
                     };
 
-                    _DownloadQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
-                    _SeedingQueue.Remove((row.DataItem as TorrentListItem).TorrentManager);
+                    _DownloadQueue.Remove(manager);
+                    _SeedingQueue.Remove(manager);
 
                     if (manager.Equals(TorrentState.Stopped))
                     {
