@@ -51,7 +51,7 @@ namespace TalbeRa.Torrent
         /// <summary>
         /// Livello di salute del torrent.
         /// </summary>
-        private int _Heatlth = 0;
+        private int _Health = 0;
         /// <summary>
         /// Numero di files inclusi nel torrent.
         /// </summary>
@@ -272,11 +272,11 @@ namespace TalbeRa.Torrent
         {
             get
             {
-                return this._Heatlth;
+                return this._Health;
             }
             set
             {
-                this._Heatlth = value;
+                this._Health = value;
             }
         }
 
