@@ -110,7 +110,7 @@ namespace TalbeRa.Torrent.Search.Providers
                             // of the results, not a failure. For example, 0 results means the
                             // search was empty, and 50 results means the previous page was the
                             // last full one.
-                            if (rows == null && Results.Count % 25 == 0)
+                            if (rows == null && Results.Count % _NumPerPage == 0)
                             {
                                 // -- search result initialization: there are no results to show --
                                 Stop = true;
