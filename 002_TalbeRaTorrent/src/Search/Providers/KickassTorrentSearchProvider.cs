@@ -312,12 +312,12 @@ namespace TalbeRa.Torrent.Search.Providers
         protected override string ConvertDate(string strDate)
         {
             DateTime myDate;
-            char c = '\xa0';
+            char nonBreakingSpace = '\xa0';
             try
             {
                 myDate = DateTime.Now;
 
-                if (strDate.Split(c).Length == 1 && strDate.ToLower() == "yesterday")
+                if (strDate.Split(nonBreakingSpace).Length == 1 && strDate.ToLower() == "yesterday")
                 {
                     // -------------------------------
                     // Yesterday
@@ -329,7 +329,7 @@ namespace TalbeRa.Torrent.Search.Providers
                     // -------------------------------
                     // Relative date
                     // -------------------------------
-                    string[] aDateTime = strDate.Split(c);
+                    string[] aDateTime = strDate.Split(nonBreakingSpace);
                     int num = int.Parse(aDateTime[0]);
                     // One trailing "s" is dropped so that singular and plural match the same case.
                     // "hours" becomes "hour", and "min." stays "min.".
