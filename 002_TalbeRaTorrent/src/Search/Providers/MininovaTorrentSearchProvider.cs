@@ -109,14 +109,14 @@ namespace TalbeRa.Torrent.Search.Providers
                     // Fewer than 200 rows means this is the last page.
                     this.Stop = nodes.Count < _NumPerPage ? true : false;
 
-                    int k = 0;
+                    int skippedRows = 0;
                     foreach (HtmlNode node in nodes)
                     {
 
                         this._InternalErrorPointer = "skipping first row";
-                        if (k < 1)
+                        if (skippedRows < 1)
                         {
-                            k++;
+                            skippedRows++;
                             continue;
                         }
 

@@ -71,16 +71,16 @@ namespace TalbeRa.Torrent.Search.Providers
                                 // page.
                                 Stop = rows.Count < _NumPerPage;
 
-                                Int32 order = 0;
+                                Int32 rowIndex = 0;
 
                                 foreach (HtmlNode row in rows)
                                 {
                                     _InternalErrorPointer = "skipping first row";
-                                    // The first row is skipped as a header. order only serves to
+                                    // The first row is skipped as a header. rowIndex only serves to
                                     // detect this row.
-                                    if (order < 1)
+                                    if (rowIndex < 1)
                                     {
-                                        order += 1;
+                                        rowIndex += 1;
                                         continue;
                                     }
 
@@ -184,7 +184,7 @@ namespace TalbeRa.Torrent.Search.Providers
                                             }
                                         }
                                     }
-                                    order += 1;
+                                    rowIndex += 1;
                                 }
                             }
                         }

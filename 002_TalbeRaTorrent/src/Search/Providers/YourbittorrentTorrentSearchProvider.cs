@@ -124,15 +124,15 @@ namespace TalbeRa.Torrent.Search.Providers
                     // last one. A full page lets the caller fetch the next page.
                     this.Stop = nodes.Count - 1 < numPerPage ? true : false;
 
-                    int k = 0;
+                    int skippedRows = 0;
                     foreach (HtmlNode node in nodes)
                     {
 
                         this._InternalErrorPointer = "skipping first row";
                         // The first row of the table is skipped.
-                        if (k < 1)
+                        if (skippedRows < 1)
                         {
-                            k++;
+                            skippedRows++;
                             continue;
                         }
                         this._InternalErrorPointer = "gettting columns";
