@@ -184,14 +184,14 @@ namespace TalbeRa.Torrent.Search.Providers
                         torrent.Size = this.ConvertSize(this.Clean(colums[3].InnerText)); // <td>496MB</td>
 
                         this._InternalErrorPointer = "setting torrent.Seeds";
-                        int s;
-                        int.TryParse(this.Clean(colums[4].InnerText), out s); // <td class="sn">2312</sn>
-                        torrent.Seeds = s;
+                        int seeds;
+                        int.TryParse(this.Clean(colums[4].InnerText), out seeds); // <td class="sn">2312</sn>
+                        torrent.Seeds = seeds;
 
                         this._InternalErrorPointer = "setting torrent.Leechers";
-                        int l;
-                        int.TryParse(this.Clean(colums[5].InnerText), out l); // <td>133</td>
-                        torrent.Leechers = l;
+                        int leechers;
+                        int.TryParse(this.Clean(colums[5].InnerText), out leechers); // <td>133</td>
+                        torrent.Leechers = leechers;
 
                         this._InternalErrorPointer = "calculating torrent.Health";
                         torrent.Health = this.CalculateRanking(torrent.Seeds, torrent.Leechers);

@@ -179,16 +179,16 @@ namespace TalbeRa.Torrent.Search.Providers
                         torrent.Size = this.ConvertSize(this.Clean(columns[2].InnerText));//1.46GB
 
                         this._InternalErrorPointer = "setting torrent.Seeds";
-                        int s;
+                        int seeds;
                         // If parsing fails, TryParse leaves 0, so a missing or non-numeric count
                         // is reported as 0 seeds.
-                        int.TryParse(this.Clean(columns[3].InnerText), out s);
-                        torrent.Seeds = s;//18
+                        int.TryParse(this.Clean(columns[3].InnerText), out seeds);
+                        torrent.Seeds = seeds;//18
 
                         this._InternalErrorPointer = "setting torrent.Leechers";
-                        int l;
-                        int.TryParse(this.Clean(columns[4].InnerText), out l);
-                        torrent.Leechers = l;//1
+                        int leechers;
+                        int.TryParse(this.Clean(columns[4].InnerText), out leechers);
+                        torrent.Leechers = leechers;//1
 
                         this._InternalErrorPointer = "calculating torrent.Health";
                         torrent.Health = this.CalculateRanking(torrent.Seeds, torrent.Leechers);
