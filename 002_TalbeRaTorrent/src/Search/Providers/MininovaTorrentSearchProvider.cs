@@ -121,12 +121,12 @@ namespace TalbeRa.Torrent.Search.Providers
                         }
 
                         this._InternalErrorPointer = "gettting columns";
-                        HtmlNodeCollection colums = node.SelectNodes("td");
+                        HtmlNodeCollection columns = node.SelectNodes("td");
 
                         this._InternalErrorPointer = "checking columns";
                         // The cell indexes below assume exactly 6 cells: date, category, links,
                         // size, seeds and leechers.
-                        if (colums == null || colums.Count != 6)
+                        if (columns == null || columns.Count != 6)
                         {
                             this.Error = true;
                             this.ParseException = new Exception();
@@ -141,33 +141,33 @@ namespace TalbeRa.Torrent.Search.Providers
                         torrent.Source = this;
 
                         this._InternalErrorPointer = "setting torrent.Date";
-                        torrent.Date = this.ConvertDate(this.Clean(colums[0].InnerText));
+                        torrent.Date = this.ConvertDate(this.Clean(columns[0].InnerText));
 
                         this._InternalErrorPointer = "setting torrent.category";
-                        torrent.Category = this.Clean(colums[1].InnerText); //Movies-Other
+                        torrent.Category = this.Clean(columns[1].InnerText); //Movies-Other
 
                         this._InternalErrorPointer = "setting torrent.NumComments";
                         int numComments = 0;
                         // A row with no comments link keeps 0 comments.
-                        if (colums[2].SelectSingleNode("a[starts-with(@href, '/com/')]") != null)
+                        if (columns[2].SelectSingleNode("a[starts-with(@href, '/com/')]") != null)
                         {
-                            int.TryParse(colums[2].SelectSingleNode("a[starts-with(@href, '/com/')]").InnerText, out numComments); // <a href="/com/2805153">3</a>
+                            int.TryParse(columns[2].SelectSingleNode("a[starts-with(@href, '/com/')]").InnerText, out numComments); // <a href="/com/2805153">3</a>
                         }
                         torrent.NumComments = numComments;
 
                         this._InternalErrorPointer = "setting torrent.Link";
-                        if (colums[2].SelectSingleNode("a[starts-with(@href, '/get/')]") != null &&  // cerco nel DOM il <a> con "href='/get/"
-                            colums[2].SelectSingleNode("a[starts-with(@href, '/get/')]").Attributes["href"] != null)
+                        if (columns[2].SelectSingleNode("a[starts-with(@href, '/get/')]") != null &&  // cerco nel DOM il <a> con "href='/get/"
+                            columns[2].SelectSingleNode("a[starts-with(@href, '/get/')]").Attributes["href"] != null)
                         {
                             // A direct /get/ link is preferred. Otherwise the numeric id is taken
                             // from the end of the /tor/ href and a /get/ link is built from it.
                             // For example, "/tor/3393393" becomes BaseUrl + "/get/3393393".
-                            torrent.Link = this.BaseUrl + colums[2].SelectSingleNode("a[starts-with(@href, '/get/')]").Attributes["href"].Value;  //<a href="/get/3933393">
+                            torrent.Link = this.BaseUrl + columns[2].SelectSingleNode("a[starts-with(@href, '/get/')]").Attributes["href"].Value;  //<a href="/get/3933393">
                         }
-                        else if (colums[2].SelectSingleNode("a[starts-with(@href, '/tor/')]") != null &&  // cerco nel DOM il <a> con "href='/tor/" e prendo il href
-                                colums[2].SelectSingleNode("a[starts-with(@href, '/tor/')]").Attributes["href"] != null)
+                        else if (columns[2].SelectSingleNode("a[starts-with(@href, '/tor/')]") != null &&  // cerco nel DOM il <a> con "href='/tor/" e prendo il href
+                                columns[2].SelectSingleNode("a[starts-with(@href, '/tor/')]").Attributes["href"] != null)
                         {
-                            string link = colums[2].SelectSingleNode("a[starts-with(@href, '/tor/')]").Attributes["href"].Value; //<a href="/tor/3393393">
+                            string link = columns[2].SelectSingleNode("a[starts-with(@href, '/tor/')]").Attributes["href"].Value; //<a href="/tor/3393393">
                             link = link.Substring(link.LastIndexOf('/') + 1);
                             torrent.Link = this.BaseUrl + "/get/" + link;
                         }
@@ -175,22 +175,22 @@ namespace TalbeRa.Torrent.Search.Providers
                         this._InternalErrorPointer = "setting torrent.Description";
                         // The description comes from the /tor/ link. A row without one fails
                         // IsWellFormed.
-                        if (colums[2].SelectSingleNode("a[starts-with(@href, '/tor/')]") != null) // cerco nel DOM il <a> con "href='/tor/"
+                        if (columns[2].SelectSingleNode("a[starts-with(@href, '/tor/')]") != null) // cerco nel DOM il <a> con "href='/tor/"
                         {
-                            torrent.Description = this.Clean(colums[2].SelectSingleNode("a[starts-with(@href, '/tor/')]").InnerText); // <a href="/tor/3393393">Salt (2010) 480p - 425MB</a>
+                            torrent.Description = this.Clean(columns[2].SelectSingleNode("a[starts-with(@href, '/tor/')]").InnerText); // <a href="/tor/3393393">Salt (2010) 480p - 425MB</a>
                         }
 
                         this._InternalErrorPointer = "setting torrent.Size";
-                        torrent.Size = this.ConvertSize(this.Clean(colums[3].InnerText)); // <td>496MB</td>
+                        torrent.Size = this.ConvertSize(this.Clean(columns[3].InnerText)); // <td>496MB</td>
 
                         this._InternalErrorPointer = "setting torrent.Seeds";
                         int seeds;
-                        int.TryParse(this.Clean(colums[4].InnerText), out seeds); // <td class="sn">2312</sn>
+                        int.TryParse(this.Clean(columns[4].InnerText), out seeds); // <td class="sn">2312</sn>
                         torrent.Seeds = seeds;
 
                         this._InternalErrorPointer = "setting torrent.Leechers";
                         int leechers;
-                        int.TryParse(this.Clean(colums[5].InnerText), out leechers); // <td>133</td>
+                        int.TryParse(this.Clean(columns[5].InnerText), out leechers); // <td>133</td>
                         torrent.Leechers = leechers;
 
                         this._InternalErrorPointer = "calculating torrent.Health";
