@@ -279,9 +279,9 @@ namespace TalbeRa.Torrent.Search.Providers
                     // today.
                     Int32 num = Int32.Parse(arrDate[0]);
                     // A trailing "s" is removed, so "hours" and "hour" both map to "hour".
-                    String place = (arrDate[1].EndsWith("s") ? arrDate[1].Remove(arrDate[1].Length - 1) : arrDate[1]).ToLower();
+                    String unit = (arrDate[1].EndsWith("s") ? arrDate[1].Remove(arrDate[1].Length - 1) : arrDate[1]).ToLower();
                     // An unknown unit leaves the date at now.
-                    switch (place)
+                    switch (unit)
                     {
                         case "year":
                             data = data.AddYears(-num);
