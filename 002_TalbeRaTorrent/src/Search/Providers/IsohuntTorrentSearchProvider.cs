@@ -212,14 +212,14 @@ namespace TalbeRa.Torrent.Search.Providers
             try
             {
                 DateTime myDate = DateTime.Now;
-                int num = int.Parse(strDate.Substring(0, strDate.Length - 1));
+                int amount = int.Parse(strDate.Substring(0, strDate.Length - 1));
                 switch (strDate[strDate.Length - 1])
                 {
-                    case 'y': myDate = myDate.AddYears(-num); break;
-                    case 'm': myDate = myDate.AddMonths(-num); break;
-                    case 'w': myDate = myDate.AddDays(-num * 7); break;
-                    case 'd': myDate = myDate.AddDays(-num); break;
-                    case 'h': myDate = myDate.AddHours(-num); break;
+                    case 'y': myDate = myDate.AddYears(-amount); break;
+                    case 'm': myDate = myDate.AddMonths(-amount); break;
+                    case 'w': myDate = myDate.AddDays(-amount * 7); break;
+                    case 'd': myDate = myDate.AddDays(-amount); break;
+                    case 'h': myDate = myDate.AddHours(-amount); break;
                 }
                 return DateToStr(myDate);
             }

@@ -330,19 +330,19 @@ namespace TalbeRa.Torrent.Search.Providers
                     // Relative date
                     // -------------------------------
                     string[] aDateTime = strDate.Split(nonBreakingSpace);
-                    int num = int.Parse(aDateTime[0]);
+                    int amount = int.Parse(aDateTime[0]);
                     // One trailing "s" is dropped so that singular and plural match the same case.
                     // "hours" becomes "hour", and "min." stays "min.".
                     string specifier = aDateTime[1].EndsWith("s") ? aDateTime[1].Remove(aDateTime[1].Length - 1) : aDateTime[1];
                     // An unknown unit leaves the date at now.
                     switch (specifier.ToLower())
                     {
-                        case "year": myDate = myDate.AddYears(-num); break;
-                        case "month": myDate = myDate.AddMonths(-num); break;
-                        case "week": myDate = myDate.AddDays(-num * 7); break;
-                        case "day": myDate = myDate.AddDays(-num); break;
-                        case "hour": myDate = myDate.AddHours(-num); break;
-                        case "min.": myDate = myDate.AddMinutes(-num); break;
+                        case "year": myDate = myDate.AddYears(-amount); break;
+                        case "month": myDate = myDate.AddMonths(-amount); break;
+                        case "week": myDate = myDate.AddDays(-amount * 7); break;
+                        case "day": myDate = myDate.AddDays(-amount); break;
+                        case "hour": myDate = myDate.AddHours(-amount); break;
+                        case "min.": myDate = myDate.AddMinutes(-amount); break;
                     }
                 }
 

@@ -277,26 +277,26 @@ namespace TalbeRa.Torrent.Search.Providers
                     String[] arrDate = strDate.Split(' ');
                     // The first word must be a number. Otherwise the catch below falls back to
                     // today.
-                    Int32 num = Int32.Parse(arrDate[0]);
+                    Int32 amount = Int32.Parse(arrDate[0]);
                     // A trailing "s" is removed, so "hours" and "hour" both map to "hour".
                     String unit = (arrDate[1].EndsWith("s") ? arrDate[1].Remove(arrDate[1].Length - 1) : arrDate[1]).ToLower();
                     // An unknown unit leaves the date at now.
                     switch (unit)
                     {
                         case "year":
-                            data = data.AddYears(-num);
+                            data = data.AddYears(-amount);
                             break;
                         case "month":
-                            data = data.AddMonths(-num);
+                            data = data.AddMonths(-amount);
                             break;
                         case "day":
-                            data = data.AddDays(-num);
+                            data = data.AddDays(-amount);
                             break;
                         case "hour":
-                            data = data.AddHours(-num);
+                            data = data.AddHours(-amount);
                             break;
                         case "minute":
-                            data = data.AddMinutes(-num);
+                            data = data.AddMinutes(-amount);
                             break;
                     }
                     res = DateToStr(data);

@@ -570,8 +570,8 @@ namespace TalbeRa.Torrent.Search.Providers
 			// The dot is replaced with the current culture's decimal separator, so "1.5" parses as
 			// 1.5 under cultures that use a comma. A number part that does not parse, such as a
 			// placeholder, gives 0 like any other malformed size.
-			double num;
-			if (!Double.TryParse(split[0].Trim().Replace(".", sep), out num))
+			double size;
+			if (!Double.TryParse(split[0].Trim().Replace(".", sep), out size))
 				return 0;
 			string unit = split[1].Trim().ToLower();
 
@@ -585,23 +585,23 @@ namespace TalbeRa.Torrent.Search.Providers
 					break;
                 case "kb":
                 case "kib":
-                    num *= 1024;
+                    size *= 1024;
                     break;
 				case "mb":
 				case "mib":
-					num *= Math.Pow(1024, 2);
+					size *= Math.Pow(1024, 2);
 					break;
 				case "gb":
 				case "gib":
-					num *= Math.Pow(1024, 3);
+					size *= Math.Pow(1024, 3);
 					break;
 				case "tb":
 				case "tib":
-					num *= Math.Pow(1024, 4);
+					size *= Math.Pow(1024, 4);
 					break;
 			}
 
-			return (long) num;
+			return (long) size;
 		}
 
 		/// <summary>
