@@ -361,8 +361,6 @@ namespace TalbeRa.Torrent.Search.Providers
 			// reference is not shared across pages.
 			_Parser.Dispose();
 			_Parser = null;
-
-			HtmlDocument doc = e.Error == null ? e.Result as HtmlDocument : null;
 		}
 
 		/// <summary>
