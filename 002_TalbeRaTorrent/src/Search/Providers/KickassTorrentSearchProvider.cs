@@ -131,7 +131,7 @@ namespace TalbeRa.Torrent.Search.Providers
                             // Set before the loop, so a short page still has its rows added and
                             // then ends paging. For example, 17 rows is less than 25, so this is
                             // the last page.
-                            Stop = rows.Count < _NumPerPage ? true : false;
+                            Stop = rows.Count < _NumPerPage;
 
                             // -------------------------------
                             // 3. Iterate over tr

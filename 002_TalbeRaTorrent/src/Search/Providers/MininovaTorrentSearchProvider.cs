@@ -107,7 +107,7 @@ namespace TalbeRa.Torrent.Search.Providers
 
                     this._InternalErrorPointer = "checking rows number";
                     // Fewer than 200 rows means this is the last page.
-                    this.Stop = nodes.Count < _NumPerPage ? true : false;
+                    this.Stop = nodes.Count < _NumPerPage;
 
                     int skippedRows = 0;
                     foreach (HtmlNode node in nodes)

@@ -122,7 +122,7 @@ namespace TalbeRa.Torrent.Search.Providers
                     this._InternalErrorPointer = "checking rows number";
                     // A page shorter than the expected size, not counting the header row, is the
                     // last one. A full page lets the caller fetch the next page.
-                    this.Stop = nodes.Count - 1 < numPerPage ? true : false;
+                    this.Stop = nodes.Count - 1 < numPerPage;
 
                     int skippedRows = 0;
                     foreach (HtmlNode node in nodes)
