@@ -277,8 +277,7 @@ namespace TalbeRa.Torrent.Search.Providers
 		{
 			// Entitize runs before CleanSearchParam and EscapeDataString, so non-ASCII characters
 			// reach the URL as escaped HTML entities.
-			string process = HtmlEntity.Entitize(param);
-			return base.ProcessSearchParam(process);
+			return base.ProcessSearchParam(HtmlEntity.Entitize(param));
 		}
 
 		#endregion
