@@ -140,8 +140,6 @@ namespace TalbeRa.Torrent.Search.Providers
 
                 torrent.Health = CalculateRanking(torrent.Seeds, torrent.Leechers);
 
-                torrent.Health = CalculateRanking(torrent.Seeds, torrent.Leechers);                
-
                 _InternalErrorPointer = "setting torrent.NumFiles = -1";
                 torrent.NumFiles = -1;
 
