@@ -11,7 +11,7 @@ namespace TalbeRa.Torrent.Search
     public static class TorrentSearchProviderFactory
     {
         /// <summary>
-        /// ProprietÓ read-only. Recupera una lista di provider disponibili.
+        /// Proprietà read-only. Recupera una lista di provider disponibili.
         /// </summary>
         /// <returns>Lista di stringhe rappresentanti i provider disponibili.</returns>
         public static IList<string> AvailableProviders
