@@ -490,10 +490,10 @@ namespace TalbeRa.Torrent.Search.Providers
             // Day and month are padded to two digits; for example 5 March 2011 becomes
             // "05/03/2011" (day/month/year).
             string day = date.Day >= 10 ? date.Day.ToString() : "0" + date.Day.ToString();
-            string mon = date.Month >= 10 ? date.Month.ToString() : "0" + date.Month.ToString();
-            string yea = date.Year.ToString();
+            string month = date.Month >= 10 ? date.Month.ToString() : "0" + date.Month.ToString();
+            string year = date.Year.ToString();
 
-            return string.Format("{0}/{1}/{2}", day, mon, yea);
+            return string.Format("{0}/{1}/{2}", day, month, year);
         }
 
 		/// <summary>
