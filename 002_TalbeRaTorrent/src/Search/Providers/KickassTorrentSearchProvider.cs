@@ -110,7 +110,7 @@ namespace TalbeRa.Torrent.Search.Providers
                             // of the results, not a failure. For example, 0 results means the
                             // search was empty, and 50 results means the previous page was the
                             // last full one.
-                            if (rows == null && Results.Count % 25 == 0)
+                            if (rows == null && Results.Count % _NumPerPage == 0)
                             {
                                 // -- search result initialization: there are no results to show --
                                 Stop = true;
@@ -131,7 +131,7 @@ namespace TalbeRa.Torrent.Search.Providers
                             // Set before the loop, so a short page still has its rows added and
                             // then ends paging. For example, 17 rows is less than 25, so this is
                             // the last page.
-                            Stop = rows.Count < _NumPerPage ? true : false;
+                            Stop = rows.Count < _NumPerPage;
 
                             // -------------------------------
                             // 3. Iterate over tr
@@ -312,12 +312,12 @@ namespace TalbeRa.Torrent.Search.Providers
         protected override string ConvertDate(string strDate)
         {
             DateTime myDate;
-            char c = '\xa0';
+            char nonBreakingSpace = '\xa0';
             try
             {
                 myDate = DateTime.Now;
 
-                if (strDate.Split(c).Length == 1 && strDate.ToLower() == "yesterday")
+                if (strDate.Split(nonBreakingSpace).Length == 1 && strDate.ToLower() == "yesterday")
                 {
                     // -------------------------------
                     // Yesterday
@@ -329,20 +329,20 @@ namespace TalbeRa.Torrent.Search.Providers
                     // -------------------------------
                     // Relative date
                     // -------------------------------
-                    string[] aDateTime = strDate.Split(c);
-                    int num = int.Parse(aDateTime[0]);
+                    string[] aDateTime = strDate.Split(nonBreakingSpace);
+                    int amount = int.Parse(aDateTime[0]);
                     // One trailing "s" is dropped so that singular and plural match the same case.
                     // "hours" becomes "hour", and "min." stays "min.".
                     string specifier = aDateTime[1].EndsWith("s") ? aDateTime[1].Remove(aDateTime[1].Length - 1) : aDateTime[1];
                     // An unknown unit leaves the date at now.
                     switch (specifier.ToLower())
                     {
-                        case "year": myDate = myDate.AddYears(-num); break;
-                        case "month": myDate = myDate.AddMonths(-num); break;
-                        case "week": myDate = myDate.AddDays(-num * 7); break;
-                        case "day": myDate = myDate.AddDays(-num); break;
-                        case "hour": myDate = myDate.AddHours(-num); break;
-                        case "min.": myDate = myDate.AddMinutes(-num); break;
+                        case "year": myDate = myDate.AddYears(-amount); break;
+                        case "month": myDate = myDate.AddMonths(-amount); break;
+                        case "week": myDate = myDate.AddDays(-amount * 7); break;
+                        case "day": myDate = myDate.AddDays(-amount); break;
+                        case "hour": myDate = myDate.AddHours(-amount); break;
+                        case "min.": myDate = myDate.AddMinutes(-amount); break;
                     }
                 }
 

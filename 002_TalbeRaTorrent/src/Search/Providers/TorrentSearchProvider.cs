@@ -361,8 +361,6 @@ namespace TalbeRa.Torrent.Search.Providers
 			// reference is not shared across pages.
 			_Parser.Dispose();
 			_Parser = null;
-
-			HtmlDocument doc = e.Error == null ? e.Result as HtmlDocument : null;
 		}
 
 		/// <summary>
@@ -492,10 +490,10 @@ namespace TalbeRa.Torrent.Search.Providers
             // Day and month are padded to two digits; for example 5 March 2011 becomes
             // "05/03/2011" (day/month/year).
             string day = date.Day >= 10 ? date.Day.ToString() : "0" + date.Day.ToString();
-            string mon = date.Month >= 10 ? date.Month.ToString() : "0" + date.Month.ToString();
-            string yea = date.Year.ToString();
+            string month = date.Month >= 10 ? date.Month.ToString() : "0" + date.Month.ToString();
+            string year = date.Year.ToString();
 
-            return string.Format("{0}/{1}/{2}", day, mon, yea);
+            return string.Format("{0}/{1}/{2}", day, month, year);
         }
 
 		/// <summary>
@@ -570,8 +568,8 @@ namespace TalbeRa.Torrent.Search.Providers
 			// The dot is replaced with the current culture's decimal separator, so "1.5" parses as
 			// 1.5 under cultures that use a comma. A number part that does not parse, such as a
 			// placeholder, gives 0 like any other malformed size.
-			double num;
-			if (!Double.TryParse(split[0].Trim().Replace(".", sep), out num))
+			double size;
+			if (!Double.TryParse(split[0].Trim().Replace(".", sep), out size))
 				return 0;
 			string unit = split[1].Trim().ToLower();
 
@@ -585,23 +583,23 @@ namespace TalbeRa.Torrent.Search.Providers
 					break;
                 case "kb":
                 case "kib":
-                    num *= 1024;
+                    size *= 1024;
                     break;
 				case "mb":
 				case "mib":
-					num *= Math.Pow(1024, 2);
+					size *= Math.Pow(1024, 2);
 					break;
 				case "gb":
 				case "gib":
-					num *= Math.Pow(1024, 3);
+					size *= Math.Pow(1024, 3);
 					break;
 				case "tb":
 				case "tib":
-					num *= Math.Pow(1024, 4);
+					size *= Math.Pow(1024, 4);
 					break;
 			}
 
-			return (long) num;
+			return (long) size;
 		}
 
 		/// <summary>
